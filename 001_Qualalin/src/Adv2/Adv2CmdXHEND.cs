@@ -1,0 +1,15 @@
+namespace Qualalin.Adv2
+{
+    using UnityEngine;
+    using Game;
+
+    /// <summary>
+    /// Does nothing when run.
+    /// </summary>
+    public class Adv2CmdXHEND : Adv2CmdBase
+    {
+        public override void Run()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Qualalin.Adv2
+{
+    /// <summary>
+    /// No members; all behaviour comes from the base class.
+    /// </summary>
+    public class Adv2UiBranch : Adv2UiBranchBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Qualalin.Game;
+
+// CI
+namespace Qualalin.Ci
+{
+	public class CiMgr : CiMgrBase
+	{
+	}
+}

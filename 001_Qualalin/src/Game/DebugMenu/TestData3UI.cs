@@ -1,0 +1,9 @@
+namespace Qualalin.Game.DebugMenu
+{
+    /// <summary>
+    /// Shows the value as a string; it cannot be written back.
+    /// </summary>
+    public class TestData3UI : DebugMenuInspectorValue<string>
+    {
+    }
+}

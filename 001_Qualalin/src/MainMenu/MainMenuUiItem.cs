@@ -1,0 +1,13 @@
+using UnityEngine.EventSystems;
+using Qualalin.Lib;
+
+namespace Qualalin.MainMenu
+{
+
+    /// <summary>
+    /// All behaviour comes from the base class.
+    /// </summary>
+    public class MainMenuUiItem : MainMenuUiItemBase
+    {
+    }
+}

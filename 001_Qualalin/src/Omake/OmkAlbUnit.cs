@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+namespace Qualalin.Omake
+{
+//>>>>>>>>>>>>>>>>
+// Renka
+//>>>>>>>>>>>>>>>>
+
+	public class OmkAlbUnit : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Qualalin.Util
+{
+    public class BundleAnimaAdvSlash : BundleAnimaBase
+    {
+
+    }
+}

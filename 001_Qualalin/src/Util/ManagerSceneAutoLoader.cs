@@ -1,0 +1,23 @@
+using UnityEngine;
+using Qualalin.AssetBundles;
+using UnityEngine.SceneManagement;
+using Qualalin.Game.Process;
+using UnityEngine.Experimental.LowLevel;
+using XmlProfile;
+using System.IO.Compression;
+
+
+using Qualalin.Option;
+
+#if LINUX_BUILD
+using SFB;
+#else
+using Crosstales.FB;
+#endif
+
+namespace Qualalin.Util
+{
+	public class ManagerSceneAutoLoader
+	{
+	}
+}
