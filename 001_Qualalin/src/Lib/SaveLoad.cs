@@ -357,10 +357,10 @@ namespace Qualalin.Lib
 
                     using (CryptoStream cryptoStream = new CryptoStream(fileStream, transform, CryptoStreamMode.Read))
                     {
-                        // A single Read is taken as the full result and its count is not checked,
-                        // so a short read leaves trailing zeros that are still copied into the
-                        // buffer.
-                        int read = cryptoStream.Read(decryptedBytes, 0, decryptedBytes.Length);
+                        // Reads until the stream ends, since one Read may return a part only.
+                        int total = 0, read;
+                        while ((read = cryptoStream.Read(decryptedBytes, total, decryptedBytes.Length - total)) > 0)
+                            total += read;
                         bError = false;
                     }
                 }

@@ -82,7 +82,9 @@ namespace Qualalin.Util
 							using (CryptoStream csDecStream = new CryptoStream(msDecData, decryptTransform, CryptoStreamMode.Read))
 							{
 								// ストリーム生成 + 読み込み
-								csDecStream.Read(dst, 0, dst.Length);
+								int total = 0, read;
+								while ((read = csDecStream.Read(dst, total, dst.Length - total)) > 0)
+									total += read;
 							}
 						}
 					}

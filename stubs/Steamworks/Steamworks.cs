@@ -1,0 +1,70 @@
+// Stand-in for Steamworks.NET's SteamAPI, SteamClient, SteamUserStats, SteamFriends, SteamApps (plain, in memory; Init fails unless a test sets SteamStandIn.InitSucceeds).
+using System.Collections.Generic;
+using System.Text;
+
+namespace Steamworks
+{
+    public delegate void SteamAPIWarningMessageHook_t(int nSeverity, StringBuilder pchDebugText);
+
+    public static class SteamStandIn
+    {
+        public static bool InitSucceeds;
+        internal static bool Initialized;
+        internal static readonly Dictionary<string, bool> Achievements = new Dictionary<string, bool>();
+        internal static SteamAPIWarningMessageHook_t WarningHook;
+        internal static string LastOverlay;
+
+        public static void Reset()
+        {
+            InitSucceeds = false;
+            Initialized = false;
+            Achievements.Clear();
+            WarningHook = null;
+            LastOverlay = null;
+        }
+    }
+
+    public static class SteamAPI
+    {
+        public static bool Init() { return SteamStandIn.Initialized = SteamStandIn.InitSucceeds; }
+        public static void RunCallbacks() { }
+        public static void Shutdown() { SteamStandIn.Initialized = false; }
+    }
+
+    public static class SteamClient
+    {
+        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) { SteamStandIn.WarningHook = pFunction; }
+    }
+
+    public static class SteamUserStats
+    {
+        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        {
+            pbAchieved = false;
+            if (!SteamStandIn.Initialized || string.IsNullOrEmpty(pchName)) return false;
+            SteamStandIn.Achievements.TryGetValue(pchName, out pbAchieved);
+            return true;
+        }
+
+        public static bool SetAchievement(string pchName) { return Put(pchName, true); }
+        public static bool ClearAchievement(string pchName) { return Put(pchName, false); }
+        public static bool StoreStats() { return SteamStandIn.Initialized; }
+
+        static bool Put(string name, bool value)
+        {
+            if (!SteamStandIn.Initialized || string.IsNullOrEmpty(name)) return false;
+            SteamStandIn.Achievements[name] = value;
+            return true;
+        }
+    }
+
+    public static class SteamFriends
+    {
+        public static void ActivateGameOverlay(string pchDialog) { SteamStandIn.LastOverlay = pchDialog; }
+    }
+
+    public static class SteamApps
+    {
+        public static string GetCurrentGameLanguage() { return "english"; }
+    }
+}
