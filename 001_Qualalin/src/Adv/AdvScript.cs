@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Qualalin.Lib;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 using Qualalin.Game;
 using Qualalin.Game.UI;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Qualalin.Adv.AdvScript.Data;
+using static Qualalin.Adv.AdvScript.Data;
 using Qualalin.Game;
 using Qualalin.Util;
 

@@ -1,7 +1,7 @@
 namespace Qualalin.Adv2
 {
     using Game;
-    using Qualalin.Game.PrjAssign;
+    using static Qualalin.Game.PrjAssign;
 
     public class Adv2CmdGTALKID : Adv2CmdBase
     {

@@ -4,7 +4,7 @@ using System.Collections ;
 using System.Collections.Generic ;
 using DG.Tweening;
 using Qualalin.Game;
-using Qualalin.Adv.AdvScript;
+using static Qualalin.Adv.AdvScript;
 using Qualalin.Util;
 
 namespace Qualalin.Adv2 {

@@ -2,7 +2,7 @@ namespace Qualalin.Adv2
 {
     using System.Collections;
     using UnityEngine;
-    using Qualalin.Adv.AdvScript;
+    using static Qualalin.Adv.AdvScript;
     using Qualalin.Game;
     using Qualalin.Util;
 

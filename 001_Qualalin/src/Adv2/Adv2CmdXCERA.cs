@@ -1,7 +1,7 @@
 namespace Qualalin.Adv2
 {
     using Game;
-    using Qualalin.Game.PrjAssign;
+    using static Qualalin.Game.PrjAssign;
 
     /// <summary>
     /// Shows the year and month banner and saves them when both are valid.

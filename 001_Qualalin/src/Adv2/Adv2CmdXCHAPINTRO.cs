@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Qualalin.Util;
-using Qualalin.Game.Process;
+using static Qualalin.Game.Process;
 
 namespace Qualalin.Adv2
 {

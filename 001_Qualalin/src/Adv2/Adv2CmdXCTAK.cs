@@ -1,7 +1,7 @@
 namespace Qualalin.Adv2
 {
     using Game;
-    using Qualalin.Game.PrjAssign;
+    using static Qualalin.Game.PrjAssign;
 
     /// <summary>
     /// Marks the given character's talk as CBK; an unknown ID does nothing.

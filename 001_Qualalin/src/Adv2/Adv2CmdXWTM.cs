@@ -3,7 +3,7 @@ namespace Qualalin.Adv2
     using System;
     using System.Collections;
     using UnityEngine;
-    using Qualalin.Adv.AdvScript;
+    using static Qualalin.Adv.AdvScript;
 
     public class Adv2CmdXWTM : Adv2CmdBase
     {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using Qualalin;
 using Qualalin.Util;
-using Qualalin.Game.Process;
+using static Qualalin.Game.Process;
 using Qualalin.Game;
 
 namespace Qualalin.Adv2

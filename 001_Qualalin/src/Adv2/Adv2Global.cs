@@ -3,9 +3,9 @@ namespace Qualalin.Adv2
     using System;
     using System.Collections.Generic;
     using Qualalin.Game;
-    using Qualalin.Game.Process;
+    using static Qualalin.Game.Process;
     using Qualalin.Adv;
-    using Qualalin.Adv.AdvScript.Data;
+    using static Qualalin.Adv.AdvScript.Data;
     using UnityEngine;
 
     /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using PatiPaku;
 using Qualalin.Util;
-using Qualalin.Lib.Crifs;
+using static Qualalin.Lib.Crifs;
 using System;
 using System.Collections.Generic;
 using Qualalin.Game;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Qualalin.Lib;
-using Qualalin.Lib.Crifs;
+using static Qualalin.Lib.Crifs;
 using Qualalin.Util;
 
 namespace Qualalin.Game

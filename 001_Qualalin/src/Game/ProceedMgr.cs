@@ -7,9 +7,9 @@ using Qualalin.AssetBundles;
 using Qualalin.Util;
 using Qualalin.Project;
 using Qualalin.Lib;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Adv2;
-using Qualalin.Adv2.Adv2Enum;
+using static Qualalin.Adv2.Adv2Enum;
 
 namespace Qualalin.Game
 {

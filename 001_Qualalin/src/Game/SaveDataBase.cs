@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Game
 {

@@ -6,24 +6,11 @@ using System.Text;
 using UnityEngine;
 using DG.Tweening;
 
-using Systemdeclaration;
 using Qualalin;
 
 namespace Qualalin.Game
 {
-	/*-------------------------------------*/
-	// セーブ基底クラス
-	[System.Serializable]
-	public abstract class SaveDataBase  {
-		public abstract	void	InitData();
-		public abstract	void	SavePreprocess();
-		public abstract	int		Max();
-		public abstract	int		Length();
-		public abstract	byte[]	ByteLength();
-		public abstract	byte[]	WriteByte(out byte[] abyHashValue);
-		public abstract	void	ReadByte(byte[] abyVal);
-		public abstract	void	LoadPostprocess(int iMax=0, int iSize=0);
-	}
+	// セーブ基底クラス SaveDataBase は SaveDataBase.cs にある
 	/*-------------------------------------*/
 	// GLOBAL セーブ基底クラス
 	[System.Serializable]

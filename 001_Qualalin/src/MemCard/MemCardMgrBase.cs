@@ -6,7 +6,7 @@ using UnityEngine;
 using Qualalin.Common;
 using Qualalin.Game;
 using Qualalin.Lib;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Util;
 
 namespace Qualalin.MemCard

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Qualalin.Game;
 using Qualalin.Common;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Util;
 
 namespace Qualalin.Name

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Qualalin.Common;
 using Qualalin.Game;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Util;
 
 namespace Qualalin.Omake {

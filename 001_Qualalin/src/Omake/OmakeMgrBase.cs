@@ -7,7 +7,7 @@ using DG.Tweening;
 using Qualalin.Util;
 using Qualalin.Game;
 using Qualalin.Common;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Omake
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Qualalin.Util;
 using Qualalin.Game;
 using Qualalin.Common;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Omake
 {

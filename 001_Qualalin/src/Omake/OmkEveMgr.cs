@@ -3,7 +3,7 @@ using Qualalin.Common;
 using UnityEngine;
 using Qualalin.Game;
 using Qualalin.Save;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Omake
 {

@@ -5,7 +5,7 @@ using Qualalin.Common;
 using Qualalin.Game;
 using Qualalin.Util;
 using System;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 using System.Linq;
 using UnityEngine.Events;
 

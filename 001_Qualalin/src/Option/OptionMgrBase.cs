@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Qualalin.Common;
 using Qualalin.Game;
 using Qualalin.Lib;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Util;
 using Button = Qualalin.Lib.Joycon.Button;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Qualalin.Lib;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Util;
 
 namespace Qualalin.Option

@@ -8,7 +8,7 @@ using Qualalin.Lucy.Record;
 using Qualalin.Lucy.Key;
 using Qualalin.Game;
 using Qualalin.Util;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 using Qualalin.Common;
 
 namespace Qualalin.Renka

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Qualalin.Common;
 using Qualalin.Game;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 using Qualalin.Lucy;
 using Qualalin.Lucy.Record;
 using Qualalin.Util;

@@ -8,7 +8,7 @@ using Qualalin.Game.GlobalAttribute;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 
 namespace Qualalin.Renka
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Qualalin.Game;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 
 namespace Qualalin.Renka
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Qualalin.Lucy;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 
 namespace Qualalin.Renka
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Qualalin.Game;
 using static Qualalin.Game.Process;
-using Qualalin.Game.PrjAssign;
+using static Qualalin.Game.PrjAssign;
 using Qualalin.Lib;
 
 namespace Qualalin.Test {

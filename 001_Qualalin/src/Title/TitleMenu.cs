@@ -7,7 +7,7 @@ using DG.Tweening;
 using Qualalin.Lib;
 using Qualalin.Game;
 using Qualalin.Util;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Title
 {

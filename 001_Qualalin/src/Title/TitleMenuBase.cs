@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Qualalin.Lib;
 using Qualalin.Game;
 using Qualalin.Util;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Title
 {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Qualalin.Game;
 using Qualalin.Util;
 using Qualalin.Lib;
-using Qualalin.Lib.Joycon;
+using static Qualalin.Lib.Joycon;
 using Qualalin.Adv;
 
 namespace Qualalin.Title

@@ -8,7 +8,7 @@ using UnityEngine.Networking;
 using Object = UnityEngine.Object;
 using AssetBundleGraph;
 using Qualalin.AssetBundles;
-using Qualalin.Game.Process;
+using static Qualalin.Game.Process;
 using Qualalin.Game.Menu;
 
 

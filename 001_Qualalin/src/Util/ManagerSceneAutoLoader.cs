@@ -1,7 +1,7 @@
 using UnityEngine;
 using Qualalin.AssetBundles;
 using UnityEngine.SceneManagement;
-using Qualalin.Game.Process;
+using static Qualalin.Game.Process;
 using UnityEngine.Experimental.LowLevel;
 using XmlProfile;
 using System.IO.Compression;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems (UIBehaviour, EventSystem, event data, handler interfaces, EventTrigger; plain: keeps the selection, raycasts UI rects, no input module).
+// Stand-in for Unity's UnityEngine.EventSystems (UIBehaviour, EventSystem with a small mouse pass, event data, handler interfaces, EventTrigger; plain: keeps the selection, raycasts UI rects).
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -41,7 +41,7 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> systems = new List<EventSystem>();
         public static EventSystem current
         {
-            get { return systems.Count > 0 ? systems[0] : null; }
+            get { systems.RemoveAll(s => s == null); return systems.Count > 0 ? systems[0] : null; }
             set { if (value != null && systems.Remove(value)) systems.Insert(0, value); }
         }
 

@@ -26,7 +26,7 @@ namespace UnityEngine.UI
             {
                 if (content == null) return;
                 Bounds(out var vMin, out var vMax, out var cMin, out var cMax);
-                float hidden = (vMax.y - vMin.y) - (cMax.y - cMin.y);
+                float hidden = (cMax.y - cMin.y) - (vMax.y - vMin.y);
                 var p = content.localPosition;
                 p.y += vMin.y - value * hidden - cMin.y;
                 content.localPosition = p;

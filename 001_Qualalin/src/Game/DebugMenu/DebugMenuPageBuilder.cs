@@ -73,7 +73,7 @@ namespace Qualalin.Game.DebugMenu
             // item. That item returns before AssignControl, so no control name is set on it here.
             if (!type.IsClass || type == typeof(string))
             {
-                return new DebugMenuItemPrimitive(typeMember);
+                return new DebugMenuItemPrimitive((DebugMenuMemberMetadata)typeMember);
             }
 
             var result = BuidPage(obj, typeMember);
@@ -269,7 +269,7 @@ namespace Qualalin.Game.DebugMenu
                     return new DebugMenuItemGroup(member.Caption);
 
                 case DebugMenuItemCategory.Method:
-                    return new DebugMenuItemMethod(instance, member);
+                    return new DebugMenuItemMethod(instance, (DebugMenuMemberMetadata)member);
 
                 case DebugMenuItemCategory.Value:
                 case DebugMenuItemCategory.Class:
@@ -278,7 +278,7 @@ namespace Qualalin.Game.DebugMenu
                 case DebugMenuItemCategory.List:
                 case DebugMenuItemCategory.Dictionary:
                 case DebugMenuItemCategory.Enumerable:
-                    return new DebugMenuItemValue(instance, member);
+                    return new DebugMenuItemValue(instance, (DebugMenuMemberMetadata)member);
             }
             Debug.LogError("[DebugMenu] : " + member.Caption + " : 型が不明");
             return new DebugMenuItemGroup("Error::" + member.Caption);
