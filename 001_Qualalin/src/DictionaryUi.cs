@@ -179,7 +179,7 @@ namespace Qualalin {
                 else {
                     selState = 0;
                 }
-                eState = selState == entryState ? Lib.Joycon.InputLimit.Already : Lib.Joycon.InputLimit.Limit;
+                eState = selState == entryState ? Lib.Joycon.InputLimit.Already : Lib.Joycon.InputLimit.Reached;
             }
             else if (selState >= wordMax) {
                 if (bOver == true) {
@@ -188,7 +188,7 @@ namespace Qualalin {
                 else {
                     selState = wordMax - 1;
                 }
-                eState = (selState == entryState) ? Lib.Joycon.InputLimit.Already : Lib.Joycon.InputLimit.Limit;
+                eState = (selState == entryState) ? Lib.Joycon.InputLimit.Already : Lib.Joycon.InputLimit.Reached;
             }
             OnClickWordText(selState);
 

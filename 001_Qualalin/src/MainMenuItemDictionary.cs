@@ -1,5 +1,5 @@
 using System.Collections;
-using Qualalin.MainMenu;
+using Qualalin.Common;
 
 public class MainMenuItemDictionary : MainMenuItemBase {
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Qualalin.MainMenu;
+using Qualalin.Common;
 
 public class MainMenuUi : MainMenuUiBase {
 

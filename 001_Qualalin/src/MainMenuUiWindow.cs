@@ -1,5 +1,5 @@
 using UnityEngine;
-using Qualalin.Util;
+using Qualalin.Common;
 
 /// <summary>
 /// All behaviour comes from the base class.

@@ -7,7 +7,6 @@ using Qualalin.Lib;
 using static Qualalin.Lib.Joycon;
 
 using Qualalin.Game;
-using Qualalin.Game.UI;
 
 using Qualalin.Util;
 using Qualalin.Adv;

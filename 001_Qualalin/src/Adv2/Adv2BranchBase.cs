@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Qualalin.Game;
 using Qualalin.Adv;
-using Qualalin.Adv2Enum;
+using static Qualalin.Adv2.Adv2Enum;
 using Qualalin.Lib;
 
 

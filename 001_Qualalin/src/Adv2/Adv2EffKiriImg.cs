@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Qualalin.Util;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 using System.Collections;
 

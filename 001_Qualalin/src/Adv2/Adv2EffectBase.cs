@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Qualalin.General;
 using UnityEngine;
-using Qualalin.Enums;
 
 namespace Qualalin.Adv2 {
 

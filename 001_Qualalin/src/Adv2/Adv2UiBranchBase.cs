@@ -8,7 +8,7 @@ using NaughtyAttributes;
 using Qualalin.Game;
 using Qualalin.Util;
 using Qualalin.Lib;
-using Qualalin.Adv2Enum;
+using static Qualalin.Adv2.Adv2Enum;
 
 
 namespace Qualalin.Adv2

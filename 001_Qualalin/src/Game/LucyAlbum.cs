@@ -1,5 +1,4 @@
 using UnityEngine;
-using PatiPaku;
 using Qualalin.Util;
 using static Qualalin.Lib.Crifs;
 using System;

@@ -22,7 +22,7 @@ namespace Qualalin.Game
 
 		[SerializeField] private bool		startFlag;
 
-		[SerializeField] protected Common.ButtonHelp		buttonHelp;
+		[SerializeField] protected ButtonHelp		buttonHelp;
 
 		//-----------------
 		// 言語設定部品
@@ -48,7 +48,7 @@ namespace Qualalin.Game
 
 
 
-		public Common.ButtonHelp ButtonHelp { get { return buttonHelp; } }
+		public ButtonHelp ButtonHelp { get { return buttonHelp; } }
 
 
 

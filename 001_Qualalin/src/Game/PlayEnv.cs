@@ -84,11 +84,11 @@ namespace Qualalin.Game
             this.saveContentAnchorPosY = 0;
             // Reads the offsets from QualalinGame.Instance, so InitData requires that instance to
             // exist, unlike the constructor.
-            this.quickSaveDspList = Qualalin.QualalinGame.Instance.QuickSaveDataOfs;
+            this.quickSaveDspList = QualalinGame.Instance.QuickSaveDataOfs;
             this.quickSaveSelList = 0;
             this.quickSaveIndex = -1;
             this.padding2_3 = 0;
-            this.autoSaveDspList = Qualalin.QualalinGame.Instance.AutoSaveDataOfs;
+            this.autoSaveDspList = QualalinGame.Instance.AutoSaveDataOfs;
             this.autoSaveSelList = 0;
             this.autoSaveIndex = -1;
             this.padding3_3 = 0;

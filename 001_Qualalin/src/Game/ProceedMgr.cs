@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Qualalin.AssetBundles;
 using Qualalin.Util;
-using Qualalin.Project;
 using Qualalin.Lib;
 using static Qualalin.Lib.Joycon;
 using Qualalin.Adv2;

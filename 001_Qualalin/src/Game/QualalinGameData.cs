@@ -1,5 +1,5 @@
 using UnityEngine;
-using Enums = UsrDef.Enums;
+using Enums = Qualalin.Game.UsrDef.Enums;
 
 namespace Qualalin.Game
 { 

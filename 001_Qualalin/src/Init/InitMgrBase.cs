@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using NaughtyAttributes;
-using Qualalin.Game.Data;
 using PrjCfg = Qualalin.PrjCfg;
 
 namespace Qualalin.Init

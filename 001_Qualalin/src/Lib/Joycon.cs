@@ -229,6 +229,14 @@ namespace Qualalin.Lib
 			Already     // 多重入力
 		}
 
+		// 各画面が使うボタン名 (JC のマスクに対応)
+		public static class JoyconKey { public enum D : uint { U = JC_KEY_U, D = JC_KEY_D, L = JC_KEY_L, R = JC_KEY_R, ZL = JC_LTRG, ZR = JC_RTRG, East = JC_OK, South = JC_CANCEL, North = JC_PAD_U } }
+		public static class JoyconLib { public enum Button : uint { A = JC_OK, B = JC_CANCEL, X = JC_PAD_U, Y = JC_PAD_L, UP = JC_KEY_U, DOWN = JC_KEY_D, LEFT = JC_KEY_L, RIGHT = JC_KEY_R, LTRG = JC_LTRG, RTRG = JC_RTRG, PLUS = JC_START, VIEW = JC_SELECT } }
+		public enum Pow : uint { LEFT = JC_KEY_L, UP = JC_KEY_U, RIGHT = JC_KEY_R, DOWN = JC_KEY_D, X = JC_OK, B = JC_CANCEL, HOME = JC_SELECT }
+		public static class BUTTON { public const uint A = JC_OK, B = JC_CANCEL, UP = JC_KEY_U, DOWN = JC_KEY_D, LEFT = JC_KEY_L, RIGHT = JC_KEY_R, T_R = JC_RTRG, STICK_L = JC_LTRG3; }
+		public static class DsButton { public const uint Y = JC_OK, Up = JC_KEY_U, Down = JC_KEY_D; }
+		public static class Flag { public const uint A = JC_OK, B = JC_CANCEL, L = JC_ADV_LOG_VOICE, Up = JC_LTRG, Down = JC_RTRG, HAT_U = JC_KEY_U, HAT_D = JC_KEY_D; }
+
 		public enum JC : uint
 		{
 			START		= SCE_CTRL_START,
@@ -273,6 +281,7 @@ namespace Qualalin.Lib
 
 		public static class Button
 		{
+			public enum Code : uint { ButtonDown = JC_OK, ButtonR = JC_CANCEL, DpadUp = JC_KEY_U, DpadDown = JC_KEY_D, DpadLeft = JC_KEY_L, DpadRight = JC_KEY_R, L = JC_LTRG, ZL = JC_RTRG }
 			public static void Polling()
 			{
 				// Lets ValidCheck pass while the exit dialog is open, only for the duration of
@@ -796,5 +805,10 @@ namespace Qualalin.Lib
 		}
 
 		#endregion
+	}
+
+	public static class JoconHandle
+	{
+		public enum ButtonBitNo : uint { R = Joycon.JC_RTRG }
 	}
 }

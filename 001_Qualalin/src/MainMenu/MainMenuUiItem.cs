@@ -1,7 +1,7 @@
 using UnityEngine.EventSystems;
 using Qualalin.Lib;
 
-namespace Qualalin.MainMenu
+namespace Qualalin.Common
 {
 
     /// <summary>

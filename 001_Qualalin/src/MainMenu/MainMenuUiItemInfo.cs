@@ -1,7 +1,7 @@
 using UnityEngine;
 using Qualalin.Common;
 
-namespace Qualalin.MainMenu
+namespace Qualalin.Common
 {
     /// <summary>
     /// All behaviour comes from the base class.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UtageExtensions;
 using Qualalin.Common;
-using Qualalin.Common.Font;
 using Qualalin.Game;
 
 namespace Qualalin.MemCard

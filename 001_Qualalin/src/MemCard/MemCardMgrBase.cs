@@ -473,18 +473,18 @@ namespace Qualalin.MemCard
 		{
 			bool hit = false;
 
-			Qualalin.Common.ButtonHelp.Type click =
+			ButtonHelp.Type click =
 				this.buttonHelp == null ? ButtonHelp.Type.None : this.buttonHelp.GetHelpTypeAndRightClicked();
 
 			if(Button.GetTrigger(0, (uint)Qualalin.Lib.Joycon.Button.Code.ButtonDown)
-			|| click == Qualalin.Common.ButtonHelp.Type.Apply)
+			|| click == ButtonHelp.Type.Apply)
 			{
 				//	ApplyClick
 				this.DataSelect(this.pageTab.selectPage);
 				hit = true;
 			}
 			else if(Button.GetTrigger(0, (uint)Qualalin.Lib.Joycon.Button.Code.ButtonR)
-			     || click == Qualalin.Common.ButtonHelp.Type.Back)
+			     || click == ButtonHelp.Type.Back)
 			{
 				//	Cansel
 				this.inputUpdate = false;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.Assertions;
 using Qualalin.Game;
 using DG.Tweening;
-using Qualalin.Debuggger.Menu;
 using Qualalin.Common;
 using Qualalin.Util;
 using NaughtyAttributes;

@@ -2,11 +2,8 @@ using UnityEngine;
 
 using DG.Tweening;
 using Qualalin.Game;
-using Qualalin.Framework.Window;
 using Qualalin.Util;
 using Qualalin.Common;
-using Qualalin.Talk;
-using Qualalin.Effect;
 using HeaderAttribute = UnityEngine.HeaderAttribute;
 
 

@@ -14,7 +14,10 @@ namespace Qualalin.Omake
 	// オマケ画面管理基底
 	public class OmakeMgrBase : ManagerBase
 	{
-		[SerializeField] [Header("BaseMgr")] protected OmakeType omakeType;			// オマケ種類
+		public enum KeySet : uint { decide = JC_OK, back = JC_CANCEL, menuUp = JC_KEY_U, menuDown = JC_KEY_D, submen = JC_PAD_U, left = JC_KEY_L, right = JC_KEY_R, pageLeft = JC_LTRG, pageRight = JC_RTRG }	// 操作キー
+		public enum InputLimit { None, Top, Normal, Over, Already }	// DataSelectKeyの結果
+
+		[SerializeField] [Header("BaseMgr")] protected Omake.OmakeType omakeType;			// オマケ種類
 		[SerializeField] protected Transform				cursorTns;					// カーソルTransform
 		[SerializeField] protected OmakePageTab				pageTab;					// ページタブ
 		[SerializeField] protected List<OmakeItem>			items;						// アイテム

@@ -2,7 +2,6 @@ using System.Collections;
 using Qualalin.Common;
 using UnityEngine;
 using Qualalin.Game;
-using Qualalin.Save;
 using static Qualalin.Lib.Joycon;
 
 namespace Qualalin.Omake

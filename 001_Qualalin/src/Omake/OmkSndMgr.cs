@@ -1,7 +1,5 @@
 using UnityEngine;
 using Qualalin.Game;
-using Qualalin.Sound;
-using Qualalin.Save;
 
 namespace Qualalin.Omake
 {

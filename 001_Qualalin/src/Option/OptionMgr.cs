@@ -8,8 +8,8 @@ namespace Qualalin.Option
     public class OptionMgr : OptionMgrBase
     {
 
-        [SerializeField, Header("Renka")] private Common.ArrowAnim leftArrowAnim;
-        [SerializeField] private Common.ArrowAnim rightArrowAnim;
+        [SerializeField, Header("Renka")] private ArrowAnim leftArrowAnim;
+        [SerializeField] private ArrowAnim rightArrowAnim;
 
 
         #region オーバーライド

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using Qualalin.Common;
 using Qualalin.Game;
 using static Qualalin.Game.PrjAssign;
-using Qualalin.Lucy;
-using Qualalin.Lucy.Record;
 using Qualalin.Util;
 
 namespace Qualalin.Renka

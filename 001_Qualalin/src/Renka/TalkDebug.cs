@@ -1,10 +1,7 @@
 using Qualalin;
 using Qualalin.Game;
 using Qualalin.Util;
-using Qualalin.Lucy.Key;
-using Qualalin.Lucy.Record;
 using UnityEngine.Assertions;
-using Qualalin.Game.GlobalAttribute;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine;

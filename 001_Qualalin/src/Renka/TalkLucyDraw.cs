@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Qualalin.Lucy;
 using static Qualalin.Game.PrjAssign;
 
 namespace Qualalin.Renka

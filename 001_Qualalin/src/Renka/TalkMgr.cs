@@ -8,6 +8,7 @@ using Qualalin.Game;
 using Qualalin.Common;
 using Qualalin.Lib;
 using Qualalin.Util;
+using static Qualalin.Game.Process;
 
 namespace Qualalin.Renka
 {

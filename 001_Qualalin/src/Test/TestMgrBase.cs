@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using Qualalin.Util;
 using NaughtyAttributes;
+using static Qualalin.Test.TestVirtualController;
 
 namespace Qualalin.Test
 {

@@ -10,6 +10,7 @@ namespace Qualalin.Test
     /// </summary>
     public class TestVirtualController : MonoBehaviour
     {
+		public enum Mode { Select, Run }                            //!< テストメニューの状態 (TestMgrBase)
 		#region Inspector
 		#region SerializeField
 		[SerializeField] private TestMgr		mgr;

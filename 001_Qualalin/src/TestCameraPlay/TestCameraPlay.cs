@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using CameraPlay;
+using static CameraPlay;
 using Qualalin.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -38,33 +38,33 @@ namespace TestCameraPlay
 	        // is 10+60*2 = 130.
 	        if (GUI.Button(new Rect(10 + 110*(x),10+60*(y++),100,50), "DropWater\nMain Camera")) {
 	        	// The MyUi button leaves CurrentCamera set, so this clears it first.
-	        	CameraPlay.CameraPlay.CurrentCamera = null;
-		        CameraPlay.CameraPlay.DropWater();
+	        	CameraPlay.CurrentCamera = null;
+		        CameraPlay.DropWater();
 	        }
 	        if (GUI.Button(new Rect(10 + 110*(x),10+60*(y++),100,50), "DropWater\nMyUi Camera")) {
-	        	CameraPlay.CameraPlay.CurrentCamera = myuiCamera;
-		        CameraPlay.CameraPlay.DropWater();
+	        	CameraPlay.CurrentCamera = myuiCamera;
+		        CameraPlay.DropWater();
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "BloodHit")) {
-		        CameraPlay.CameraPlay.BloodHit();
+		        CameraPlay.BloodHit();
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "Glitch")) {
-		        CameraPlay.CameraPlay.Glitch();
+		        CameraPlay.Glitch();
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "Pinch")) {
-		        CameraPlay.CameraPlay.Pinch();
+		        CameraPlay.Pinch();
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "MangaFlash")) {
-		        CameraPlay.CameraPlay.MangaFlash(0.5f, 0.5f);
+		        CameraPlay.MangaFlash(0.5f, 0.5f);
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "Radial")) {
-		        CameraPlay.CameraPlay.Radial();
+		        CameraPlay.Radial();
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "Noise")) {
-		        CameraPlay.CameraPlay.Noise();
+		        CameraPlay.Noise();
 	        }
 	        if (GUI.Button(new Rect(10 + 110 *(x),10+60*(y++),100,50), "Blur")) {
-		        CameraPlay.CameraPlay.Blur(0.1f);
+		        CameraPlay.Blur(0.1f);
 	        }
 	        
 	        x = 1;
@@ -78,11 +78,11 @@ namespace TestCameraPlay
 			        // Any preset button turns the effect off while one is active, so switching
 			        // presets takes two presses.
 			        if (isDrunk) {
-				        CameraPlay.CameraPlay.Drunk_OFF();
+				        CameraPlay.Drunk_OFF();
 				        isDrunk = false;
 			        }
 			        else {
-				        CameraPlay.CameraPlay.Drunk_ON(dp);
+				        CameraPlay.Drunk_ON(dp);
 				        drunk = dp;
 				        isDrunk = true;
 			        }

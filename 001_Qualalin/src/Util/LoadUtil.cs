@@ -6,10 +6,8 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using Object = UnityEngine.Object;
-using AssetBundleGraph;
 using Qualalin.AssetBundles;
 using static Qualalin.Game.Process;
-using Qualalin.Game.Menu;
 
 
 

@@ -3,7 +3,6 @@ using Qualalin.AssetBundles;
 using UnityEngine.SceneManagement;
 using static Qualalin.Game.Process;
 using UnityEngine.Experimental.LowLevel;
-using XmlProfile;
 using System.IO.Compression;
 
 
@@ -12,7 +11,6 @@ using Qualalin.Option;
 #if LINUX_BUILD
 using SFB;
 #else
-using Crosstales.FB;
 #endif
 
 namespace Qualalin.Util

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using XmlProfile;
 using Qualalin.Common;
 using Qualalin.Lib;
 using System;

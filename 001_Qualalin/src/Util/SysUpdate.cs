@@ -22,7 +22,7 @@ namespace Qualalin.Util
             MultiTouchOff();
 
             // ログを表示しない
-            Debug.unityLogger.logEnabled = false;
+            UnityEngine.Debug.unityLogger.logEnabled = false;
         }
 
         private void Start()

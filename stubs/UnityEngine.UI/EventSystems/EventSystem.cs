@@ -17,6 +17,8 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -113,6 +115,7 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonDown(0))
             {
                 press = hit; pressPos = pos; dragging = false;
+                Find<IPointerDownHandler>(hit)?.OnPointerDown(data);
                 drag = Find<IBeginDragHandler>(hit) as IEventSystemHandler ?? Find<IDragHandler>(hit);
                 SetSelectedGameObject((Find<ISelectHandler>(hit) as Component)?.gameObject);
             }
@@ -123,6 +126,7 @@ namespace UnityEngine.EventSystems
             }
             if (Input.GetMouseButtonUp(0))
             {
+                Find<IPointerUpHandler>(press)?.OnPointerUp(data);
                 if (dragging) (drag as IEndDragHandler)?.OnEndDrag(data);
                 else if (press != null && hit == press) Find<IPointerClickHandler>(hit)?.OnPointerClick(data);
                 press = null; drag = null; dragging = false;

@@ -1,0 +1,4 @@
+public class CameraPlay_BlackWhite : CameraPlay_EffectBase
+{
+    protected override System.Action ClearSwitch => () => CameraPlay.BlackWhite_Switch = false;
+}

@@ -1,0 +1,3 @@
+public class CameraPlay_Blur : CameraPlay_EffectBase
+{
+}

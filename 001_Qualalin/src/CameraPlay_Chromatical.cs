@@ -1,0 +1,3 @@
+public class CameraPlay_Chromatical : CameraPlay_EffectBase
+{
+}

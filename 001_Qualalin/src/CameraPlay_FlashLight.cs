@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraPlay_FlashLight : CameraPlay_EffectBase
+{
+    public Color _ColorFade = Color.white;
+}

@@ -1,0 +1,3 @@
+public class CameraPlay_Glitch : CameraPlay_EffectBase
+{
+}

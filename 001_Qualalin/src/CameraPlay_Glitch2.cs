@@ -1,0 +1,4 @@
+public class CameraPlay_Glitch2 : CameraPlay_EffectBase
+{
+    protected override string TextureName => "CameraPlay_Glitch2_Anm";
+}

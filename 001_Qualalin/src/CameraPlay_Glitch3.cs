@@ -1,0 +1,4 @@
+public class CameraPlay_Glitch3 : CameraPlay_EffectBase
+{
+    protected override string TextureName => "CameraPlay_Glitch3_Anm";
+}

@@ -1,0 +1,4 @@
+public class CameraPlay_Noise : CameraPlay_EffectBase
+{
+    protected override string TextureName => "CameraPlay_Noise";
+}
