@@ -284,6 +284,7 @@ namespace Qualalin.Adv2
         public enum ExecType
         {
             Adventure = 0,
+            Replay,
         };
 
         private enum EnumNum

@@ -163,7 +163,7 @@ namespace Qualalin.Adv2
                     isTag = false;
                     tag = "";
                     // In read-only skip mode, reaching an unread message stops skipping.
-                    if (base.engine.Input.MsgSkipFlag && ((SingletonMonoBehaviour<QualalinGame>.Instance.penv.options.MsgSkipMode == Options.MODE_MSGSKIP.READED) && !Adv2.GetTxtmsgs(base.engine.ScriptIndx, base.msg.msgidx)))
+                    if (base.engine.Input.MsgSkipFlag && ((SingletonMonoBehaviour<QualalinGame>.Instance.penv.options.MsgSkipMode == Options.OP_SKIP_MODE.VIEWED) && !Adv2.GetTxtmsgs(base.engine.ScriptIndx, base.msg.msgidx)))
                     {
                         base.engine.Input.SetMsgSkip(false);
                     }

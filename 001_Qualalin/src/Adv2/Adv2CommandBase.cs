@@ -277,8 +277,8 @@ namespace Qualalin.Adv2 {
 		public IEnumerator CoAutoSave(Options.OP_AUTO_SAVE_MODE eMode) {
 			if (Adv2Engine.IsOmake(false)) { yield break; }
 			if (QualalinGame.Instance.penv.options.AutoSaveMode == Options.OP_AUTO_SAVE_MODE.NONE) { yield break; }
-			if ((QualalinGame.Instance.penv.options.AutoSaveMode == Options.OP_AUTO_SAVE_MODE.SCENE_RAND
-				|| QualalinGame.Instance.penv.options.AutoSaveMode == Options.OP_AUTO_SAVE_MODE.BLOCK_RAND)
+			if ((QualalinGame.Instance.penv.options.AutoSaveMode == Options.OP_AUTO_SAVE_MODE.SCENE
+				|| QualalinGame.Instance.penv.options.AutoSaveMode == Options.OP_AUTO_SAVE_MODE.BRANCH)
 				&& QualalinGame.Instance.penv.options.AutoSaveMode != eMode) { yield break; }
 			if (eMode == Options.OP_AUTO_SAVE_MODE.SCENE && sceneAutoSaveFlag) { yield break; }
 			if (autoSaveFlag) { yield break; }
@@ -359,6 +359,12 @@ namespace Qualalin.Adv2 {
 			}
 			// Reached only when no group ends the expression.
 			return false;
+		}
+
+		// 式の値を返す
+		protected bool SetFormulaValue(int iValue, out int iResult) {
+			iResult = iValue;
+			return true;
 		}
 
 		/// <summary>

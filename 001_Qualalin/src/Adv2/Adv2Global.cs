@@ -539,7 +539,7 @@ namespace Qualalin.Adv2
             /// argument, then adds the new one, so each effect is kept once. An "_OFF" argument
             /// only removes the matching entry.
             /// </summary>
-            public void SetEffect(Message cMessage, uint uiIdentifier)
+            public void SetEffect(Message cMessage, uint uiIdentifier = 0)
             {
                 string szArg0 = cMessage.argument[0];
                 var bType = (szArg0.IndexOf("_OFF") < 0) ? false : true;

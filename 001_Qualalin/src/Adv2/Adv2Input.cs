@@ -179,7 +179,7 @@ namespace Qualalin.Adv2
                                 engine.GbalSave();
                                 // Scenes whose next mode is OmkEve open the game-over menu variant
                                 // instead of the normal menu.
-                                MainMenu.Instance.uiType = (MainMenu.UiType)(QualalinGame.Instance.gbal.adv2.scriptEnv.nextMode == Process.Mode.OmkEve? MainMenu.UiType.gameoverOmkEve : MainMenu.UiType.menu);
+                                MainMenu.Instance.uiType = (MainMenu.UiType)(QualalinGame.Instance.gbal.adv2.scriptEnv.nextMode == Process.Mode.OmkEve? MainMenu.UiType.OmkEve : MainMenu.UiType.Adv);
                                 engine.menuCoroutine = StartCoroutine(MainMenu.Instance.CoMenuStart(() =>
                                 {
                                     engine.SetRunMode(Adv2Enum.RunMode.Cmnd, true);

@@ -41,7 +41,7 @@ namespace Qualalin.Adv2
             // 回想の立ち絵の表情
             if (UsrDef.EnumTryParse("CC", "CC_ADV_XFRT", out int iResult))
             {
-                SingletonMonoBehaviour<QualalinGame>.Instance.gbal.ccter.Set(iResult);
+                SingletonMonoBehaviour<QualalinGame>.Instance.gbal.ccter.Set(iResult, 0);
             }
         }
 

@@ -263,7 +263,7 @@ public class Adv2UiBacklogBase : Adv2UiMainBase
             yield return this.CoOut();
         } else {
             string dialog_name = "";
-            string message = this.databroken ? PrjDialog.Msg.AdvLogDataBroken : PrjDialog.Msg.AdvLogLoad;
+            PrjDialog.Msg message = this.databroken ? PrjDialog.Msg.AdvLogDataBroken : PrjDialog.Msg.AdvLogLoad;
             // A broken snapshot only gets an OK notice, and every answer returns to selection.
             bool yesno = !this.databroken;
             if(yesno){

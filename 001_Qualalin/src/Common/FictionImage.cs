@@ -27,14 +27,11 @@ namespace Qualalin.Common {
 
             yield return SingletonMonoBehaviour<Fade>.Instance.CoBlackIn(0.25f);
 
-            var kurage_js = Lib.Joycon.Button;
-            var kurage_mouse = Lib.Joycon.Mouse;
-
             var exitflag = false;  /// 抜けるフラグ
             var waittime = 0.0f;
             while (!exitflag) {
-                if( kurage_js.GetTrigger(0, 1025u) ||                                       /// ゲームパットAボタン
-                    kurage_mouse.IsLeftClick(false) ) {                                     /// マウスの左クリック
+                if( Lib.Joycon.Button.GetTrigger(0, 1025u) ||                                       /// ゲームパットAボタン
+                    Lib.Joycon.Mouse.IsLeftClick(false) ) {                                     /// マウスの左クリック
                     exitflag = true;
                 }
 

@@ -284,9 +284,9 @@ namespace Qualalin.Common
             System.Action endCallback
         )
         {
-            // Auto save runs when the option is NON or matches the requested mode, and preCallback
+            // Auto save runs when the option is BOTH or matches the requested mode, and preCallback
             // fires only in that case.
-            if (Options.OP_AUTO_SAVE_MODE.NON == QualalinGame.Instance.penv.options.AutoSaveMode
+            if (Options.OP_AUTO_SAVE_MODE.BOTH == QualalinGame.Instance.penv.options.AutoSaveMode
             || eMode == QualalinGame.Instance.penv.options.AutoSaveMode
             ) {
                 if (null != preCallback) {

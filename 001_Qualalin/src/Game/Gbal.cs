@@ -161,7 +161,7 @@ namespace Qualalin.Game
 		//-----------------------------------------------------
 		public bool ChkCaptureTarget( PrjAssign.idCHR eidCHR )
 		{
-			if ( eidCHR >= PrjAssign.idCHR.HKR )
+			if ( eidCHR >= PrjAssign.idCHR.MAX )
 				return( false );
 			
 			return( true );

@@ -46,6 +46,9 @@ namespace Qualalin.Game
 			Dictionary,
 			Credit,
 			AppExit,
+			DownloadCheck,
+			InitialCheck,
+			TalkLess,
 			Max = 99
 		}
 		public static Mode thisMode = Mode.Max;

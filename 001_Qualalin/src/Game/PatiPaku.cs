@@ -383,7 +383,7 @@ namespace Qualalin.Game {
         }
 
         // パチパク：セットアップ
-        public void Setup(int iLook, string szLookDef) {
+        public void Setup(int iLook = -1, string szLookDef = "") {
             this.LookIndex = iLook;
 
             // This path leaves the anim states at PLAY and only sets colour, so a later Setup

@@ -22,14 +22,14 @@ namespace Qualalin.Game
 		// 章ランの実行前処理
 		protected virtual IEnumerator CoChaprun(PrjAssign.Chapter eChapter, bool bSave)
 		{
-			int iChaprun = QualalinGame.Instance.gbal.note.chaprun;
+			int iChaprun = (int)QualalinGame.Instance.gbal.note.chaprun;
 			yield return null;
 		}
 
 		// プロローグの開始
 		protected virtual IEnumerator CoPrologue(bool bSave)
 		{
-			int iChaprun = QualalinGame.Instance.gbal.note.chaprun;
+			int iChaprun = (int)QualalinGame.Instance.gbal.note.chaprun;
 			yield return null;
 		}
 
@@ -51,7 +51,7 @@ namespace Qualalin.Game
 
 		protected virtual IEnumerator CoSystemSave()
 		{
-			UsrDef.EnumTryParse("SF", "SF_1CLEAR", out var eFlag);
+			UsrDef.EnumTryParse("SF", "SF_1CLEAR", out int eFlag);
 			QualalinGame.Instance.penv.sysflag.Set(eFlag);
 
 			QualalinGame.Instance.SavePreprocess();

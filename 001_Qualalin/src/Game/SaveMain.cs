@@ -225,7 +225,7 @@ namespace Qualalin.Game
             yield return null;
 
             // 試みの前にダイアログ
-            yield return CmnDialog.CoShown(x => szDialogName = x, (eSlotNo == SaveLoad.SlotNo.System) ? PrjDialog.Msg.SaveSystem : PrjDialog.Msg.SaveGlobal);
+            yield return CmnDialog.CoShown(x => szDialogName = x, (eSlotNo == SaveLoad.SlotNo.System) ? PrjDialog.Msg.AutoSaveSystemSaving : PrjDialog.Msg.Saving);
 
 
             // セーブ開始
@@ -330,7 +330,7 @@ namespace Qualalin.Game
                     break;
                 case SaveLoad.ErrorCode.Broken:
                     CmnDialog.ClearAll();
-                    yield return CoDataBroken("CoLoad(" + eSlotNo + ", " + iDataIndex + ", " + bCompleteDialog.ToString() + ")", eSlotNo, (eSlotNo == SaveLoad.SlotNo.System) ? PrjDialog.Msg.LoadSystemBroken : PrjDialog.Msg.LoadGlobalBroken);
+                    yield return CoDataBroken("CoLoad(" + eSlotNo + ", " + iDataIndex + ", " + bCompleteDialog.ToString() + ")", eSlotNo, (eSlotNo == SaveLoad.SlotNo.System) ? PrjDialog.Msg.SystemSaveDataBroken : PrjDialog.Msg.GlobalSaveDataBroken);
                     bRes = false;
 
                     bCompleteDialog = false;
@@ -341,7 +341,7 @@ namespace Qualalin.Game
                     if (!bRes)
                     {
                         CmnDialog.ClearAll();
-                        yield return CoDataBroken("CoLoad(" + eSlotNo + ", " + iDataIndex + ", " + bCompleteDialog.ToString() + ")", eSlotNo, (eSlotNo == SaveLoad.SlotNo.System) ? PrjDialog.Msg.LoadSystemBroken : PrjDialog.Msg.LoadGlobalBroken);
+                        yield return CoDataBroken("CoLoad(" + eSlotNo + ", " + iDataIndex + ", " + bCompleteDialog.ToString() + ")", eSlotNo, (eSlotNo == SaveLoad.SlotNo.System) ? PrjDialog.Msg.SystemSaveDataBroken : PrjDialog.Msg.GlobalSaveDataBroken);
                         bRes = false;
                         bCompleteDialog = false;
                     }
@@ -428,8 +428,8 @@ namespace Qualalin.Game
                 }
                 else if (ret == SaveLoad.ErrorCode.Broken)
                 {
-                    yield return CoDataBroken("CoStartupChk.ExistBroken(" + eSlot + ")", eSlot, (eSlot == SaveLoad.SlotNo.System) ? PrjDialog.Msg.StartupSystemBroken : PrjDialog.Msg.StartupGlobalBroken);
-                    if (saveload.GetErrorCode(eSlot) != SaveLoad.ErrorCode.NoError)
+                    yield return CoDataBroken("CoStartupChk.ExistBroken(" + eSlot + ")", eSlot, (eSlot == SaveLoad.SlotNo.System) ? PrjDialog.Msg.AutoSaveSystemBroken : PrjDialog.Msg.AutoSaveGlobalBroken);
+                    if (saveload.GetErrorCode(eSlot) != SaveLoad.ErrorCode.None)
                     {
                         while (SaveLoad.IsDialogOpen())
                         {
@@ -440,14 +440,14 @@ namespace Qualalin.Game
                     yield return CoDataCreate("CoStartupChk.ExistBroken(" + eSlot + ")", eSlot);
                     startupChk = false;
                 }
-                else if (ret == SaveLoad.ErrorCode.NoError)
+                else if (ret == SaveLoad.ErrorCode.None)
                 {
                     yield return null;
                     startupChk = true;
                 }
 
                 // 立ち上がりチェックは非同期ダイアログだから、グダグダやって処理にたどり着く前にループを抜けるよ
-                if (saveload.GetErrorCode(eSlot) == SaveLoad.ErrorCode.NoError) break;
+                if (saveload.GetErrorCode(eSlot) == SaveLoad.ErrorCode.None) break;
                 while (SaveLoad.IsDialogOpen())
                 {
                     yield return null;
@@ -456,8 +456,8 @@ namespace Qualalin.Game
             }
 
             // ここからシステムパートは厳しいの
-            PrjDialog.Msg eBrokenMsg = (eSlot == SaveLoad.SlotNo.System) ? PrjDialog.Msg.StartupSystemBroken : PrjDialog.Msg.StartupGlobalBroken;
-            PrjDialog.Msg eLoadedMsg = (eSlot == SaveLoad.SlotNo.System) ? PrjDialog.Msg.StartupSystemLoaded : PrjDialog.Msg.StartupGlobalLoaded;
+            PrjDialog.Msg eBrokenMsg = (eSlot == SaveLoad.SlotNo.System) ? PrjDialog.Msg.AutoSaveSystemBroken : PrjDialog.Msg.AutoSaveGlobalBroken;
+            PrjDialog.Msg eLoadedMsg = (eSlot == SaveLoad.SlotNo.System) ? PrjDialog.Msg.AutoSaveSystemLoaded : PrjDialog.Msg.AutoSaveGlobalLoaded;
 
 
             // スロット０（システム）は、ロード関係はノンダイアログで行えるから、ユーザー体感としては、セーブはNewData、直らなかったのロードは、終わらないように見える

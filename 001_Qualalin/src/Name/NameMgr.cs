@@ -7,6 +7,8 @@ using UnityEngine.EventSystems;
 using Qualalin.Game;
 using Qualalin.Common;
 using static Qualalin.Lib.Joycon;
+using Qualalin.Lib;
+using Button = Qualalin.Lib.Joycon.Button;
 using Qualalin.Util;
 
 namespace Qualalin.Name
@@ -233,8 +235,8 @@ namespace Qualalin.Name
 			string		iflname=infos[(int)InputType.FName].inputField.text;
 			string		ifrname=infos[(int)InputType.LName].inputField.text;
 			var lang = SingletonMonoBehaviour<QualalinGame>.Instance.penv.options.LanguageMode;
-			// Names are only checked in the default language.
-			if (lang != General.LanguageMode.Default) return false;
+			// Names are only checked in the default language (Japanese).
+			if (lang != Language.Mode.Jp) return false;
 			for (i=0; i<max; i++) {
 				string[]		matchName = matchname[i].Split(' ');
 				// Entry 39 matches on the family name alone and entry 40 on the given name alone;

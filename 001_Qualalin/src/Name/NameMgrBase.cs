@@ -378,7 +378,7 @@ namespace Qualalin.Name
       CursorSetParent(infos[(int)inputCurrent].cursorParent, true);
     }
 
-    protected virtual void CursorSetParent(RectTransform rectTransform, bool bActive)
+    protected virtual void CursorSetParent(RectTransform rectTransform, bool bActive = true)
     {
       cursorObj.transform.SetParent(rectTransform, false);
       cursorObj.SetActive(bActive);

@@ -8,6 +8,8 @@ using Qualalin.Util;
 using Qualalin.Game;
 using Qualalin.Common;
 using static Qualalin.Lib.Joycon;
+using Qualalin.Lib;
+using Button = Qualalin.Lib.Joycon.Button;
 
 namespace Qualalin.Omake
 {
@@ -85,7 +87,7 @@ namespace Qualalin.Omake
 		// データ読み込み(コルーチン)
 		protected virtual IEnumerator CoLoadTable()
 		{
-			yield return LoadUtil.CoLoad( dataBunldeName, isUnd : false, isSyn: true );
+			yield return LoadUtil.CoLoad( dataBunldeName, false, false );
 			GameObject gameObject = Instantiate( LoadUtil.GetGameObject( dataBunldeName, dataPrefabName ) );
 			gameObject.transform.SetParent( transform );
 			data = gameObject.GetComponent<OmakeData>();

@@ -16,7 +16,7 @@ namespace Qualalin.Util
 
 		protected System.Action seplay_callback;
 		protected System.Action voplay_callback;
-		public virtual void PlayStart(System.Action seCallback, System.Action voCallback)
+		public virtual void PlayStart(System.Action seCallback, System.Action voCallback = null)
 		{
 			isPlaying = true;
 			seplay_callback = seCallback;

@@ -1873,7 +1873,7 @@ namespace Qualalin.Util
             _Finish();
         }
 
-        public IEnumerator CoBlackOn(Action action)
+        public IEnumerator CoBlackOn(Action action = null)
         {
             // These flag updates run immediately when the method is called, because this wrapper
             // is not an iterator. SetFading waits until the coroutine starts.
@@ -1883,7 +1883,7 @@ namespace Qualalin.Util
             return CoSetFading(Style.BlackIn, action, null);
         }
 
-        public IEnumerator CoBlackOff(Action action)
+        public IEnumerator CoBlackOff(Action action = null)
         {
             fadeImg.UpdateIsUseBase(false);
             fadeImg.UpdateIsUseMask(false);
@@ -1947,7 +1947,7 @@ namespace Qualalin.Util
         /// This is the synchronous version of CoBlackOn. The state, the overlay, and the callback
         /// are all applied in this one call, without waiting a frame.
         /// </summary>
-        public void BlackOn(Action action)
+        public void BlackOn(Action action = null)
         {
             fadeImg.UpdateIsUseBase(false);
             fadeImg.UpdateIsUseMask(false);
@@ -1957,7 +1957,7 @@ namespace Qualalin.Util
             _Finish();
         }
 
-        public void BlackOff(Action action)
+        public void BlackOff(Action action = null)
         {
             fadeImg.UpdateIsUseBase(false);
             fadeImg.UpdateIsUseMask(false);
