@@ -37,6 +37,7 @@ namespace Qualalin
 			temp.x = (axis & Axis.X) != 0 ? value : 0;
 			temp.y = (axis & Axis.Y) != 0 ? value : 0;
 			temp.z = (axis & Axis.Z) != 0 ? value : 0;
+			transform.localPosition = temp;
 		}
 
 		//---メソッド----------------------------------------------------------------

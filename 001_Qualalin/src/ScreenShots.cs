@@ -11,8 +11,8 @@ namespace Qualalin
 		public static string GetOutPath()
 		{
 			// Replaces the editor path suffix with a sibling ScreenShot folder. Where the path
-			// lacks that suffix, it is used as is. Slashes become backslashes.
-			return Application.streamingAssetsPath.Replace("Assets/StreamingAssets", "ScreenShot").Replace("/", "\\");
+			// lacks that suffix, it is used as is. Slashes become the platform's separator.
+			return Application.streamingAssetsPath.Replace("Assets/StreamingAssets", "ScreenShot").Replace('/', Path.DirectorySeparatorChar);
 		}
 
 		/// <summary> スクリーンショット撮影 </summary>

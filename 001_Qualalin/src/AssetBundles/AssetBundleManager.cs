@@ -312,7 +312,7 @@ namespace Qualalin.AssetBundles
 
 			// 途中のリストを作る
 			List<string>	middleList = new List<string>();
-			middleList.Add(szFileName);
+			middleList.Add(fname);
 
 			Instance.listMaster.Clear();
 			Instance.listMaster.AddRange(middleList);
@@ -325,10 +325,8 @@ namespace Qualalin.AssetBundles
 				// 依存関係のfileを取得
 				foreach (var middleinfo in middleList)
 				{
-					// Every pass adds the dependencies of the requested bundle only, not those of
-					// middleinfo. After the first pass, middlenextList equals the previous list,
-					// so the loop ends.
-					string[] arr = manifestinfo.dependencies.ToArray();
+					// Each pass adds the dependencies of the bundles the pass before found.
+					string[] arr = (Instance.masterManifest.Find(x => x.bundleName == middleinfo) ?? manifestinfo).dependencies.ToArray();
 
 					middlenextList.AddRange(arr);
 				}

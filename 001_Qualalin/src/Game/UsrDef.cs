@@ -267,8 +267,6 @@ namespace Qualalin.Game
         {
             if (szKey == "SC")
             {
-                string szFirst = szScrpt.Substring(0, 3);
-
                 szKey = "SC";
             }
 

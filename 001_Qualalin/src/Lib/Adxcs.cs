@@ -521,7 +521,7 @@ namespace Qualalin.Lib {
 			bind.UnbindCpk(szFileName);
 
 			// 楽曲cpkでない場合はタイプ判定して適切なリストからキュー名を削除
-			List<CueSheetInfo> csinfo = cueSheetInfo.FindAll(x => x.cpkFile == szFileName);
+			List<CueSheetInfo> csinfo = cueSheetInfo.FindAll(x => x.cpkFile == info.cpkName);
 			for(int i = 0; i < csinfo.Count; i++) {
 				string szCueSheet = csinfo[i].cueSheet.name;
 				if(szCueSheet == "sse") {

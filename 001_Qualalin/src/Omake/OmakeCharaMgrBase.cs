@@ -417,6 +417,7 @@ namespace Qualalin.Omake {
 				if ( true == havePageVois[selectPage].haves[vcItemNo].enable ) {
 					// Only the first data entry is used as the cue name.
 					string  cueName  = havePageVois[selectPage].haves[vcItemNo].datas[0];
+					SoundUtil.VoiPlay( cueName );
 					return true;
 				}
 			}

@@ -68,7 +68,7 @@ namespace Qualalin.Util.DataUtil
         // @Param szEncodingName: エンコーディング
 		public static string Load(string filename, string szEncodingName = "UTF-8" )
 		{
-            Cmn.GetFullPath(filename);
+            filename = Cmn.GetFullPath(filename);
 
 			// A missing file gives an empty string, the same result as an empty file.
 			string str = "";

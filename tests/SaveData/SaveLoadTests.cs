@@ -2,7 +2,7 @@ using System.IO;
 using Qualalin.Lib;
 using Xunit;
 
-namespace Qualalin.Tests
+namespace Qualalin.Tests.SaveData
 {
     public class SaveLoadTests : HostTest
     {
@@ -14,7 +14,7 @@ namespace Qualalin.Tests
             for (int i = 0; i < data.Length; i++) data[i] = (byte)(i + 1);
             Assert.True(sl.SaveNonDialog(data, note, SaveLoad.SlotNo.Global, 2));
             string path = Path.Combine(UnityEngine.Application.persistentDataPath, "savedata1.enc");
-            Assert.DoesNotContain((byte)9, File.ReadAllBytes(path)[32..40]);
+            Assert.DoesNotContain(System.BitConverter.ToString(data), System.BitConverter.ToString(File.ReadAllBytes(path)));
 
             SaveLoad.ClearDataBuff(SaveLoad.SlotNo.Global);
             Assert.Equal(SaveLoad.ErrorCode.None, sl.LoadNonDialog(SaveLoad.SlotNo.Global));

@@ -3,7 +3,7 @@ using System.Text;
 using Qualalin.Util;
 using Xunit;
 
-namespace Qualalin.Tests
+namespace Qualalin.Tests.SaveData
 {
     public class CryptTests : HostTest
     {

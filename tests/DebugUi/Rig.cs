@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Qualalin.Game;
+using Qualalin.Lib;
+using Qualalin.Util;
+
+namespace Qualalin.Tests.DebugUi
+{
+    /// <summary>Builds objects as the game's scenes and prefabs wire them.</summary>
+    static class Rig
+    {
+        public static T Make<T>(string name, params Type[] more) where T : Component
+        {
+            var types = new List<Type>(more) { typeof(T) };
+            return new GameObject(name, types.ToArray()).GetComponent<T>();
+        }
+        public static T Child<T>(Component parent, string name, params Type[] more) where T : Component
+        {
+            var c = Make<T>(name, more);
+            c.transform.SetParent(parent.transform, false);
+            return c;
+        }
+        public static GameObject Node(string name, GameObject parent, params Type[] types)
+        {
+            var go = new GameObject(name, types);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+        public static void Set(object target, string field, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        static int scenes;
+        /// <summary>Builds objects as a loaded scene does: they wake once all are wired.</summary>
+        public static void Scene(Action build)
+        {
+            string name = "DebugUiScene" + (++scenes);
+            UnityHost.RegisterScene(name, build);
+            UnityHost.LoadNow(name, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+        }
+
+        /// <summary>StreamingAssets/PC/sound.cpk: a snd cue sheet with these cues (1 s each).</summary>
+        public static void SoundCpk(params string[] cues)
+        {
+            string dir = Path.Combine(Application.streamingAssetsPath, "PC");
+            Directory.CreateDirectory(dir);
+            using (var zip = ZipFile.Open(Path.Combine(dir, "sound.cpk"), ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(zip.CreateEntry("snd.acb").Open()))
+                    for (int i = 0; i < cues.Length; i++) w.WriteLine(i + "\t" + cues[i] + "\t\t1000");
+                using (var w = new StreamWriter(zip.CreateEntry("snd.awb").Open())) w.Write("-");
+            }
+        }
+
+        /// <summary>StreamingAssets/1920x1080/texbg.cpk: 2x2 RGBA32 textures with their 80-byte info trailer.</summary>
+        public static void BgCpk(params string[] names)
+        {
+            string dir = Path.Combine(Application.streamingAssetsPath, "1920x1080");
+            Directory.CreateDirectory(dir);
+            var data = new byte[16 + 80];
+            BitConverter.GetBytes(2).CopyTo(data, 16); BitConverter.GetBytes(2).CopyTo(data, 20);
+            BitConverter.GetBytes(16).CopyTo(data, 24); BitConverter.GetBytes((int)TextureFormat.RGBA32).CopyTo(data, 28);
+            using (var zip = ZipFile.Open(Path.Combine(dir, "texbg.cpk"), ZipArchiveMode.Create))
+                foreach (var name in names)
+                    using (var s = zip.CreateEntry(name).Open()) s.Write(data, 0, data.Length);
+        }
+
+        /// <summary>Forgets singletons left by earlier tests (the host has destroyed their objects), as a fresh start has none.</summary>
+        public static void FreshSingletons()
+        {
+            foreach (var t in typeof(QualalinGame).Assembly.GetTypes())
+                for (var b = t.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(SingletonMonoBehaviour<>) && b.GetGenericArguments()[0] == t)
+                        b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        /// <summary>The manager scene's objects; returns once the game reports Started.</summary>
+        public static QualalinGame Managers()
+        {
+            FreshSingletons();
+            Process.thisMode = Process.Mode.Max;
+            Joycon.enabled = false;
+            QualalinGame game = null;
+            Scene(() =>
+            {
+                game = Make<QualalinGame>("QualalinGame");
+                game.switchNativeCall = game.gameObject.AddComponent<Qualalin.Switch.SwitchNativeCall>();
+                var lib = Make<QualalinLib>("QualalinLib", typeof(AddCont));
+                lib.adxcs = Child<Adxcs>(lib, "Adxcs");
+                lib.adxcs.atomSource = new List<CriAtomSource>();
+                foreach (var source in Enum.GetNames(typeof(AdxcsPlayer.SourceType))) lib.adxcs.atomSource.Add(Child<CriAtomSource>(lib.adxcs, source));
+                lib.crifs = Child<Crifs>(lib, "Crifs");
+                lib.mwsfd = Child<Mwsfd>(lib, "Mwsfd");
+                lib.npMain = Child<NpMain>(lib, "NpMain");
+                var fade = Make<Fade>("Fade", typeof(Canvas));
+                Set(fade, "fadeImg", Child<FadeAlphaImage>(fade, "FadeImage"));
+                var touch = Make<TouchRejecter>("TouchRejecter", typeof(Canvas));
+                Set(touch, "transPanel", Child<Image>(touch, "TransPanel"));
+                Set(touch, "transPanelWWW", Child<Image>(touch, "TransPanelWWW"));
+                var exit = Make<ExitConfirmManager>("ExitConfirmManager");
+                Set(exit, "exitDialogBg", Child<Image>(exit, "ExitDialogBg").gameObject);
+            });
+            Joycon.ValidName = "";
+            UnityHost.RunUntil(() => game.Started, 300);
+            return game;
+        }
+
+        /// <summary>The main scene's camera, camera effects and Process, with the managers it keeps for SetActive.</summary>
+        public static Process Main(params string[] setActive)
+        {
+            Process process = null;
+            Scene(() =>
+            {
+                new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+                Make<CameraPlaySystem>("CameraPlaySystem");
+                process = Make<Process>("Process");
+                process.setActiveMgrList = new List<ManagerBase>();
+                foreach (var name in setActive)
+                {
+                    var mgr = Make<ManagerBase>(name);
+                    Set(mgr, "cameraCanvasList", new List<Canvas>());
+                    mgr.gameObject.SetActive(false);   // as its prefab leaves it, until Process activates it
+                    process.setActiveMgrList.Add(mgr);
+                }
+                process.instantiateMgrList = new List<ManagerBase>();
+                process.topCameraCanvasList = new List<Canvas>();
+            });
+            return process;
+        }
+
+        /// <summary>CmnDialog with its dialog prefab: three buttons, an animator whose clips end at once.</summary>
+        public static CmnDialog Dialogs() { return Dialogs<DialogBase>(); }
+        public static CmnDialog Dialogs<T>() where T : DialogBase
+        {
+            CmnDialog dialog = null;
+            Scene(() =>
+            {
+                dialog = Make<CmnDialog>("CmnDialog");
+                dialog.canvasObjs = new[] { Child<Canvas>(dialog, "Overlay").gameObject, Child<Canvas>(dialog, "Camera").gameObject };
+                var root = UnityHost.NewPrefab("Dialog", typeof(RectTransform), typeof(Animator), typeof(T), typeof(DialogClips));
+                var db = root.GetComponent<T>();
+                var window = Node("Window", Node("Base", root), typeof(VerticalLayoutGroup));
+                var message = Node("Message", window);
+                var buttons = Node("Buttons", window);
+                var items = new List<DialogBtnItem>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var item = Node("Button" + i, buttons, typeof(Button), typeof(DialogBtnItem)).GetComponent<DialogBtnItem>();
+                    item.itemId = i; item.dialogBase = db; item.btnObj = item.gameObject;
+                    item.btnText = Node("Text", item.gameObject, typeof(Text)).GetComponent<Text>();
+                    items.Add(item);
+                }
+                Set(db, "baseObj", window.transform.parent.gameObject); Set(db, "wndObj", window);
+                Set(db, "msgObj", message); Set(db, "btnObj", buttons); Set(db, "btnItm", items);
+                Set(db, "animator", root.GetComponent<Animator>());
+                Set(db, "msgTextLE", Node("Text", message, typeof(Text), typeof(LayoutElement)).GetComponent<LayoutElement>());
+                dialog.dialogObj = root;
+            });
+            return dialog;
+        }
+    }
+
+    /// <summary>The dialog's animator clips: Open and Close send their end events in the frame they are triggered.</summary>
+    public class DialogClips : MonoBehaviour
+    {
+        static readonly FieldInfo triggers = typeof(Animator).GetField("triggers", BindingFlags.Instance | BindingFlags.NonPublic);
+        HashSet<string> set;
+
+        void Awake() { triggers.SetValue(GetComponent<Animator>(), set = new HashSet<string>()); }
+
+        void LateUpdate()
+        {
+            if (set.Remove("Open")) SendMessage("OpenAnimationEnd");
+            if (set.Remove("Close")) SendMessage("CloseAnimationEnd");
+        }
+    }
+}
