@@ -148,41 +148,10 @@ namespace Qualalin.Tests.DebugUi
             {
                 dialog = Make<CmnDialog>("CmnDialog");
                 dialog.canvasObjs = new[] { Child<Canvas>(dialog, "Overlay").gameObject, Child<Canvas>(dialog, "Camera").gameObject };
-                var root = UnityHost.NewPrefab("Dialog", typeof(RectTransform), typeof(Animator), typeof(T), typeof(DialogClips));
-                var db = root.GetComponent<T>();
-                var window = Node("Window", Node("Base", root), typeof(VerticalLayoutGroup));
-                var message = Node("Message", window);
-                var buttons = Node("Buttons", window);
-                var items = new List<DialogBtnItem>();
-                for (int i = 0; i < 3; i++)
-                {
-                    var item = Node("Button" + i, buttons, typeof(Button), typeof(DialogBtnItem)).GetComponent<DialogBtnItem>();
-                    item.itemId = i; item.dialogBase = db; item.btnObj = item.gameObject;
-                    item.btnText = Node("Text", item.gameObject, typeof(Text)).GetComponent<Text>();
-                    items.Add(item);
-                }
-                Set(db, "baseObj", window.transform.parent.gameObject); Set(db, "wndObj", window);
-                Set(db, "msgObj", message); Set(db, "btnObj", buttons); Set(db, "btnItm", items);
-                Set(db, "animator", root.GetComponent<Animator>());
-                Set(db, "msgTextLE", Node("Text", message, typeof(Text), typeof(LayoutElement)).GetComponent<LayoutElement>());
+                var root = Qualalin.Start.Scenes.DialogPrefab<T>();
                 dialog.dialogObj = root;
             });
             return dialog;
-        }
-    }
-
-    /// <summary>The dialog's animator clips: Open and Close send their end events in the frame they are triggered.</summary>
-    public class DialogClips : MonoBehaviour
-    {
-        static readonly FieldInfo triggers = typeof(Animator).GetField("triggers", BindingFlags.Instance | BindingFlags.NonPublic);
-        HashSet<string> set;
-
-        void Awake() { triggers.SetValue(GetComponent<Animator>(), set = new HashSet<string>()); }
-
-        void LateUpdate()
-        {
-            if (set.Remove("Open")) SendMessage("OpenAnimationEnd");
-            if (set.Remove("Close")) SendMessage("CloseAnimationEnd");
         }
     }
 }

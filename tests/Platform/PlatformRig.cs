@@ -16,7 +16,6 @@ namespace Qualalin.Tests.Platform
         public static void StartWorld()
         {
             Screens1.ScreenWorld.Boot();
-            CmnDialog.Instance.dialogObj.AddComponent<OwnTriggers>();
         }
 
         /// <summary>Runs a routine as a coroutine of the library object until it ends.</summary>
@@ -48,15 +47,5 @@ namespace Qualalin.Tests.Platform
                     using (var s = zip.CreateEntry(name).Open()) s.Write(data, 0, data.Length);
         }
         public static byte[] Utf8(string text) { return Encoding.UTF8.GetBytes(text); }
-    }
-
-    /// <summary>Gives a dialog clone's animator a trigger set of its own, as each animator in a scene has.</summary>
-    public class OwnTriggers : MonoBehaviour
-    {
-        void Awake()
-        {
-            typeof(Animator).GetField("triggers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(GetComponent<Animator>(), new System.Collections.Generic.HashSet<string>());
-        }
     }
 }

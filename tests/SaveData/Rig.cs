@@ -66,27 +66,7 @@ namespace Qualalin.Tests.SaveData
             return QualalinGame.Instance;
         }
 
-        static GameObject DialogPrefab()
-        {
-            var root = UnityHost.NewPrefab("Dialog", typeof(RectTransform), typeof(Animator), typeof(DialogBase), typeof(DialogClips));
-            var dialog = root.GetComponent<DialogBase>();
-            var window = Node("Window", Node("Base", root), typeof(VerticalLayoutGroup));
-            var message = Node("Message", window);
-            var buttons = Node("Buttons", window);
-            var items = new List<DialogBtnItem>();
-            for (int i = 0; i < 3; i++)
-            {
-                var item = Node("Button" + i, buttons, typeof(Button), typeof(DialogBtnItem)).GetComponent<DialogBtnItem>();
-                item.itemId = i; item.dialogBase = dialog; item.btnObj = item.gameObject;
-                item.btnText = Node("Text", item.gameObject, typeof(Text)).GetComponent<Text>();
-                items.Add(item);
-            }
-            Set(dialog, "baseObj", window.transform.parent.gameObject); Set(dialog, "wndObj", window);
-            Set(dialog, "msgObj", message); Set(dialog, "btnObj", buttons); Set(dialog, "btnItm", items);
-            Set(dialog, "animator", root.GetComponent<Animator>());
-            Set(dialog, "msgTextLE", Node("Text", message, typeof(Text), typeof(LayoutElement)).GetComponent<LayoutElement>());
-            return root;
-        }
+        static GameObject DialogPrefab() { return Qualalin.Start.Scenes.DialogPrefab<DialogBase>(); }
 
         /// <summary>Runs a coroutine on the game object through the host's frame loop until it ends; frame runs before each frame.</summary>
         public static void Run(IEnumerator routine, Action frame = null, int maxFrames = 3000)
@@ -147,20 +127,5 @@ namespace Qualalin.Tests.SaveData
         }
         public static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
         public static object Get(object target, string field) { return Field(target, field).GetValue(target); }
-    }
-
-    /// <summary>The dialog's animator controller: its Open and Close clips end with the events the dialog listens for.</summary>
-    public class DialogClips : MonoBehaviour
-    {
-        static readonly FieldInfo triggers = typeof(Animator).GetField("triggers", BindingFlags.Instance | BindingFlags.NonPublic);
-        HashSet<string> set;
-
-        void Awake() { triggers.SetValue(GetComponent<Animator>(), set = new HashSet<string>()); }
-
-        void LateUpdate()
-        {
-            if (set.Remove("Open")) SendMessage("OpenAnimationEnd");
-            if (set.Remove("Close")) SendMessage("CloseAnimationEnd");
-        }
     }
 }

@@ -226,42 +226,6 @@ namespace Qualalin.Tests.Screens1
             return text;
         }
 
-        static GameObject DialogPrefab()
-        {
-            var root = UnityHost.NewPrefab("Dialog", typeof(RectTransform), typeof(Animator), typeof(DialogBase), typeof(DialogClips));
-            var dialog = root.GetComponent<DialogBase>();
-            var window = Node("Window", Node("Base", root), typeof(VerticalLayoutGroup));
-            var message = Node("Message", window);
-            var buttons = Node("Buttons", window);
-            var items = new List<DialogBtnItem>();
-            for (int i = 0; i < 3; i++)
-            {
-                var item = Node("Button" + i, buttons, typeof(Button), typeof(DialogBtnItem)).GetComponent<DialogBtnItem>();
-                item.itemId = i; item.dialogBase = dialog; item.btnObj = item.gameObject;
-                item.btnText = Node("Text", item.gameObject, typeof(Text)).GetComponent<Text>();
-                items.Add(item);
-            }
-            Set(dialog, "baseObj", window.transform.parent.gameObject); Set(dialog, "wndObj", window);
-            Set(dialog, "msgObj", message); Set(dialog, "btnObj", buttons); Set(dialog, "btnItm", items);
-            Set(dialog, "animator", root.GetComponent<Animator>());
-            Set(dialog, "msgTextLE", Node("Text", message, typeof(Text), typeof(LayoutElement)).GetComponent<LayoutElement>());
-            return root;
-        }
-    }
-
-    /// <summary>
-    /// The dialog's animator controller: its Open and Close clips send their end events (OpenAnimationEnd,
-    /// CloseAnimationEnd) at the end of the frame they are triggered in.
-    /// </summary>
-    public class DialogClips : MonoBehaviour
-    {
-        static readonly FieldInfo triggers = typeof(Animator).GetField("triggers", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        void LateUpdate()
-        {
-            var set = (HashSet<string>)triggers.GetValue(GetComponent<Animator>());
-            if (set.Remove("Open")) SendMessage("OpenAnimationEnd");
-            if (set.Remove("Close")) SendMessage("CloseAnimationEnd");
-        }
+        static GameObject DialogPrefab() { return Qualalin.Start.Scenes.DialogPrefab<DialogBase>(); }
     }
 }

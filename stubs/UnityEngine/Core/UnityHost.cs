@@ -150,7 +150,7 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
-            if (c is MonoBehaviour) behaviours.Add(c);
+            if (c is Behaviour) behaviours.Add(c);
             if (suspend > 0) awakePending.Add(c);
             else if (c.gameObject.activeInHierarchy) Wake(c);
         }
@@ -164,7 +164,7 @@ namespace UnityEngine
         {
             if (c.awoken) return;
             c.awoken = true;
-            if (c is MonoBehaviour) startPending.Add(c);
+            if (c is MonoBehaviour) startPending.Add(c); else c.started = true;
             Invoke(c, "Awake");
             if (!c.destroyed && c is Behaviour b && b.enabledValue && c.gameObject.activeInHierarchy) Enable(c);
         }
@@ -344,6 +344,7 @@ namespace UnityEngine
                 CopyFields(v, n, vt, map, depth + 1);
                 return n;
             }
+            if (all && v is IEnumerable && vt.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(vt);
             return all ? v : null;
         }
 

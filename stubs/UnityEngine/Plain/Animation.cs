@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator, AnimatorStateInfo, AnimationCurve and ParticleSystem (plain: values are kept, no clips or particles are played).
+// Stand-in for Unity's Animator, AnimatorStateInfo, AnimationCurve and ParticleSystem (plain: values are kept; a clip takes no time and sends its end event, no particles are played).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,8 +6,18 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly HashSet<string> triggers = new HashSet<string>();
+        /// <summary>The clips' end events, as "Trigger:Message": a trigger plays its clip, which takes no time, and the message is sent at its end.</summary>
+        public List<string> clipEndEvents = new List<string>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
+        void LateUpdate()
+        {
+            foreach (var e in clipEndEvents.ToArray())
+            {
+                int i = e.IndexOf(':');
+                if (triggers.Remove(e.Substring(0, i))) SendMessage(e.Substring(i + 1));
+            }
+        }
         public void StopPlayback() { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
