@@ -12,7 +12,7 @@ namespace Qualalin.Tests.Platform
     /// <summary>Small helpers over ScreenWorld: running a routine as a caller would, waiting for a dialog, writing CPKs.</summary>
     public static class PlatformRig
     {
-        /// <summary>ScreenWorld's boot, with each dialog clone keeping its own animator triggers (two dialogs can be open at once).</summary>
+        /// <summary>ScreenWorld's boot.</summary>
         public static void StartWorld()
         {
             Screens1.ScreenWorld.Boot();
