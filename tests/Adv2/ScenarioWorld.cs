@@ -10,6 +10,7 @@ using Qualalin.Common;
 using Qualalin.Game;
 using Qualalin.Lib;
 using Qualalin.Util;
+using Qualalin.Start;
 using Enums = Qualalin.Game.UsrDef.Enums;
 
 namespace Qualalin.Tests.Adv2
@@ -50,13 +51,7 @@ namespace Qualalin.Tests.Adv2
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
             new GameObject("TopCamera", typeof(Camera));
 
-            w.Lib = Make<QualalinLib>("QualalinLib", typeof(AddCont));
-            w.Lib.adxcs = Child<Adxcs>(w.Lib, "Adxcs");
-            w.Lib.adxcs.atomSource = new List<CriAtomSource>();
-            foreach (var source in Enum.GetNames(typeof(AdxcsPlayer.SourceType))) w.Lib.adxcs.atomSource.Add(Child<CriAtomSource>(w.Lib.adxcs, source));
-            w.Lib.crifs = Child<Crifs>(w.Lib, "Crifs");
-            w.Lib.mwsfd = Child<Mwsfd>(w.Lib, "Mwsfd");
-            w.Lib.npMain = Child<NpMain>(w.Lib, "NpMain");
+            w.Lib = Scenes.Library();
 
             w.Game = Make<QualalinGame>("QualalinGame");
             w.Game.switchNativeCall = w.Game.gameObject.AddComponent<Qualalin.Switch.SwitchNativeCall>();
@@ -80,13 +75,9 @@ namespace Qualalin.Tests.Adv2
             exitGo.SetActive(true);
             w.CameraPlay = Make<CameraPlaySystem>("CameraPlaySystem");
             Make<SteamManagerQualalin>("SteamManagerQualalin");
-            var master = System.Text.Encoding.ASCII.GetBytes("masterdata: AssetBundleManifest (no bundles)\n");
-            string masterPath = Application.streamingAssetsPath + Qualalin.AssetBundles.AssetBundleManager.BUNDLE_PATH + "masterdata";
-            Directory.CreateDirectory(Path.GetDirectoryName(masterPath));
-            File.WriteAllBytes(masterPath, master);
-            UnityHost.RegisterAssetBundle("masterdata", master, UnityHost.NewAssetBundleManifest(new Dictionary<string, string[]>()));
+            Scenes.ShipMasterData();
             Make<Qualalin.AssetBundles.AssetBundleManager>("AssetBundleManager");
-            BuildDialog();
+            Scenes.Dialogs<DialogBase>();
             Make<UnityEngine.EventSystems.EventSystem>("EventSystem");
 
             var menuGo = Inactive("MainMenu");
@@ -230,16 +221,6 @@ namespace Qualalin.Tests.Adv2
                 Set(UiBacklog, r, (RectTransform)Node(r, logGo, typeof(RectTransform)).transform);
             Set(UiBacklog, "buttonHelps", new List<ButtonHelp>());
             Set(Mgr, "uiBacklog", UiBacklog);
-        }
-
-        /// <summary>The common dialog as ManagerScene holds it: two canvases and the dialog prefab, whose animator
-        /// ends its open and close clips at the end of the frame they start in.</summary>
-        static void BuildDialog()
-        {
-            var dialog = Make<CmnDialog>("CmnDialog");
-            dialog.canvasObjs = new[] { Child<Canvas>(dialog, "Overlay").gameObject, Child<Canvas>(dialog, "Camera").gameObject };
-            var root = Qualalin.Start.Scenes.DialogPrefab<DialogBase>();
-            dialog.dialogObj = root;
         }
 
         /// <summary>A choice item: a button of 800x100 at (0, 300 - 200i) from the screen centre, with its normal
@@ -399,17 +380,8 @@ namespace Qualalin.Tests.Adv2
         public string NameText { get { return Window.NameWindow.Text.text; } }
 
         // ---- building helpers ----
-        public static T Make<T>(string name, params Type[] more) where T : Component
-        {
-            var types = new List<Type>(more) { typeof(T) };
-            return new GameObject(name, types.ToArray()).GetComponent<T>();
-        }
-        public static T Child<T>(Component parent, string name) where T : Component
-        {
-            var c = Make<T>(name);
-            c.transform.SetParent(parent.transform, false);
-            return c;
-        }
+        public static T Make<T>(string name, params Type[] more) where T : Component { return Scenes.Make<T>(name, more); }
+        public static T Child<T>(Component parent, string name) where T : Component { return Scenes.Child<T>(parent, name); }
         static T Part<T>(Adv2Engine engine, string name) where T : Adv2ClassBase
         {
             var go = Node(name, engine.gameObject);
@@ -431,24 +403,8 @@ namespace Qualalin.Tests.Adv2
             foreach (var t in types) go.AddComponent(t);
             return go;
         }
-        public static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-        public static object Get(object target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        public static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
+        public static object Get(object target, string field) { return Scenes.Get<object>(target, field); }
     }
 
     /// <summary>A choice button's click, as the prefab wires it to its branch UI.</summary>

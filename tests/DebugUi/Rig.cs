@@ -8,38 +8,17 @@ using UnityEngine.UI;
 using Qualalin.Game;
 using Qualalin.Lib;
 using Qualalin.Util;
+using Qualalin.Start;
 
 namespace Qualalin.Tests.DebugUi
 {
     /// <summary>Builds objects as the game's scenes and prefabs wire them.</summary>
     static class Rig
     {
-        public static T Make<T>(string name, params Type[] more) where T : Component
-        {
-            var types = new List<Type>(more) { typeof(T) };
-            return new GameObject(name, types.ToArray()).GetComponent<T>();
-        }
-        public static T Child<T>(Component parent, string name, params Type[] more) where T : Component
-        {
-            var c = Make<T>(name, more);
-            c.transform.SetParent(parent.transform, false);
-            return c;
-        }
-        public static GameObject Node(string name, GameObject parent, params Type[] types)
-        {
-            var go = new GameObject(name, types);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-        public static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        public static T Make<T>(string name, params Type[] more) where T : Component { return Scenes.Make<T>(name, more); }
+        public static T Child<T>(Component parent, string name, params Type[] more) where T : Component { return Scenes.Child<T>(parent, name, more); }
+        public static GameObject Node(string name, GameObject parent, params Type[] types) { return Scenes.Node(name, parent, types); }
+        public static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
 
         static int scenes;
         /// <summary>Builds objects as a loaded scene does: they wake once all are wired.</summary>
@@ -76,40 +55,16 @@ namespace Qualalin.Tests.DebugUi
                     using (var s = zip.CreateEntry(name).Open()) s.Write(data, 0, data.Length);
         }
 
-        /// <summary>Forgets singletons left by earlier tests (the host has destroyed their objects), as a fresh start has none.</summary>
-        public static void FreshSingletons()
-        {
-            foreach (var t in typeof(QualalinGame).Assembly.GetTypes())
-                for (var b = t.BaseType; b != null; b = b.BaseType)
-                    if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(SingletonMonoBehaviour<>) && b.GetGenericArguments()[0] == t)
-                        b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
-
         /// <summary>The manager scene's objects; returns once the game reports Started.</summary>
         public static QualalinGame Managers()
         {
-            FreshSingletons();
-            Process.thisMode = Process.Mode.Max;
-            Joycon.enabled = false;
             QualalinGame game = null;
             Scene(() =>
             {
                 game = Make<QualalinGame>("QualalinGame");
                 game.switchNativeCall = game.gameObject.AddComponent<Qualalin.Switch.SwitchNativeCall>();
-                var lib = Make<QualalinLib>("QualalinLib", typeof(AddCont));
-                lib.adxcs = Child<Adxcs>(lib, "Adxcs");
-                lib.adxcs.atomSource = new List<CriAtomSource>();
-                foreach (var source in Enum.GetNames(typeof(AdxcsPlayer.SourceType))) lib.adxcs.atomSource.Add(Child<CriAtomSource>(lib.adxcs, source));
-                lib.crifs = Child<Crifs>(lib, "Crifs");
-                lib.mwsfd = Child<Mwsfd>(lib, "Mwsfd");
-                lib.npMain = Child<NpMain>(lib, "NpMain");
-                var fade = Make<Fade>("Fade", typeof(Canvas));
-                Set(fade, "fadeImg", Child<FadeAlphaImage>(fade, "FadeImage"));
-                var touch = Make<TouchRejecter>("TouchRejecter", typeof(Canvas));
-                Set(touch, "transPanel", Child<Image>(touch, "TransPanel"));
-                Set(touch, "transPanelWWW", Child<Image>(touch, "TransPanelWWW"));
-                var exit = Make<ExitConfirmManager>("ExitConfirmManager");
-                Set(exit, "exitDialogBg", Child<Image>(exit, "ExitDialogBg").gameObject);
+                Scenes.Library();
+                Scenes.Overlays();
             });
             Joycon.ValidName = "";
             UnityHost.RunUntil(() => game.Started, 300);
@@ -146,10 +101,7 @@ namespace Qualalin.Tests.DebugUi
             CmnDialog dialog = null;
             Scene(() =>
             {
-                dialog = Make<CmnDialog>("CmnDialog");
-                dialog.canvasObjs = new[] { Child<Canvas>(dialog, "Overlay").gameObject, Child<Canvas>(dialog, "Camera").gameObject };
-                var root = Qualalin.Start.Scenes.DialogPrefab<T>();
-                dialog.dialogObj = root;
+                dialog = Scenes.Dialogs<T>();
             });
             return dialog;
         }

@@ -10,6 +10,7 @@ using Qualalin.Game;
 using Qualalin.Lib;
 using Qualalin.Switch;
 using Qualalin.Util;
+using Qualalin.Start;
 using Xunit;
 
 namespace Qualalin.Tests.SaveData
@@ -27,27 +28,11 @@ namespace Qualalin.Tests.SaveData
             Application.logMessageReceived += (m, stack, t) => { if (t == LogType.Exception) Log.WriteLine(stack); };
             UnityHost.RegisterScene("ManagerScene", () =>
             {
-                var lib = Make<QualalinLib>("QualalinLib", typeof(AddCont));
-                lib.adxcs = Child<Adxcs>(lib, "Adxcs");
-                lib.adxcs.atomSource = new List<CriAtomSource>();
-                foreach (var s in Enum.GetNames(typeof(AdxcsPlayer.SourceType))) lib.adxcs.atomSource.Add(Child<CriAtomSource>(lib.adxcs, s));
-                lib.crifs = Child<Crifs>(lib, "Crifs");
-                lib.mwsfd = Child<Mwsfd>(lib, "Mwsfd");
-
+                Scenes.Library();
                 var game = Make<QualalinGame>("QualalinGame");
                 game.switchNativeCall = game.gameObject.AddComponent<SwitchNativeCall>();
-
-                var fade = Make<Fade>("Fade", typeof(Canvas));
-                Set(fade, "fadeImg", Child<FadeAlphaImage>(fade, "FadeImage"));
-                var touch = Make<TouchRejecter>("TouchRejecter", typeof(Canvas));
-                Set(touch, "transPanel", Child<Image>(touch, "TransPanel"));
-                Set(touch, "transPanelWWW", Child<Image>(touch, "TransPanelWWW"));
-                var exit = Make<ExitConfirmManager>("ExitConfirmManager");
-                Set(exit, "exitDialogBg", Child<Image>(exit, "ExitDialogBg").gameObject);
-
-                var dialog = Make<CmnDialog>("CmnDialog");
-                dialog.canvasObjs = new[] { Child<Canvas>(dialog, "Overlay").gameObject, Child<Canvas>(dialog, "Camera").gameObject };
-                dialog.dialogObj = DialogPrefab();
+                Scenes.Overlays();
+                Scenes.Dialogs<DialogBase>();
                 if (!story) return;
 
                 Make<Process>("Process").enabled = false;
@@ -65,8 +50,6 @@ namespace Qualalin.Tests.SaveData
             Data(QualalinGame.Instance);
             return QualalinGame.Instance;
         }
-
-        static GameObject DialogPrefab() { return Qualalin.Start.Scenes.DialogPrefab<DialogBase>(); }
 
         /// <summary>Runs a coroutine on the game object through the host's frame loop until it ends; frame runs before each frame.</summary>
         public static void Run(IEnumerator routine, Action frame = null, int maxFrames = 3000)
@@ -99,33 +82,10 @@ namespace Qualalin.Tests.SaveData
             return list;
         }
 
-        public static T Make<T>(string name, params Type[] more) where T : Component
-        {
-            var types = new List<Type>(more) { typeof(T) };
-            return new GameObject(name, types.ToArray()).GetComponent<T>();
-        }
-        public static T Child<T>(Component parent, string name, params Type[] more) where T : Component
-        {
-            var c = Make<T>(name, more);
-            c.transform.SetParent(parent.transform, false);
-            return c;
-        }
-        public static GameObject Node(string name, GameObject parent, params Type[] types)
-        {
-            var go = new GameObject(name, types);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-        static FieldInfo Field(object target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-        public static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
-        public static object Get(object target, string field) { return Field(target, field).GetValue(target); }
+        public static T Make<T>(string name, params Type[] more) where T : Component { return Scenes.Make<T>(name, more); }
+        public static T Child<T>(Component parent, string name, params Type[] more) where T : Component { return Scenes.Child<T>(parent, name, more); }
+        public static GameObject Node(string name, GameObject parent, params Type[] types) { return Scenes.Node(name, parent, types); }
+        public static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
+        public static object Get(object target, string field) { return Scenes.Get<object>(target, field); }
     }
 }

@@ -178,17 +178,8 @@ namespace Qualalin.Tests.Screens1
         }
 
         /// <summary>Sets a serialized field, private or inherited, as the inspector would.</summary>
-        public static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
-        public static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
-        static FieldInfo Field(object target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        public static void Set(object target, string field, object value) { Qualalin.Start.Scenes.Set(target, field, value); }
+        public static T Get<T>(object target, string field) { return Qualalin.Start.Scenes.Get<T>(target, field); }
 
         /// <summary>Presses a key for one frame, then runs the given number of frames in all.</summary>
         public static void Press(KeyCode key, int frames = 2)
