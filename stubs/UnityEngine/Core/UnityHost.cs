@@ -250,7 +250,7 @@ namespace UnityEngine
             try
             {
                 var keep = buildingScene;
-                buildingScene = parent != null ? parent.gameObject.scene : (IsSceneLive(srcGo.scene) || srcGo.scene.info == PrefabScene.info ? CreationScene : CreationScene);
+                buildingScene = parent != null ? parent.gameObject.scene : CreationScene;
                 try { copy = CloneTree(srcGo, map); } finally { buildingScene = keep; }
                 copy.name = srcGo.name + "(Clone)";
                 foreach (var pair in map.ToArray())
