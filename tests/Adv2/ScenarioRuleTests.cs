@@ -61,6 +61,18 @@ namespace Qualalin.Tests.Adv2
         }
     
         [Fact]
+        public void XloadGivesAShortLabelItsPrefixAndStartsThere()
+        {
+            var w = Build().Rows("SC", "SC_R01", "SC_R02").Rows("GF", Marks);
+            WriteScripts(("SC_R01", Script(Cmd("XLOAD", "SC_R02", "B2"))),
+                ("SC_R02", Script(Cmd("FSG", "GF_M1"), "*SCR_B2", Cmd("FSG", "GF_M2"), Cmd("XEOS"))));
+            w.Play("SC_R01");
+            Assert.True(UnityHost.RunUntil(() => w.Game.penv.script2.Get(1), 600), w.Log.ToString());
+            Assert.Equal("SCR_B2", w.Game.gbal.adv2.scriptInf.startLabel);
+            Assert.Equal(new[] { "GF_M2" }, Marks.Where(m => Flag(w, m)));
+        }
+
+        [Fact]
         public void RandomChoiceInEnglishAnsweredByClicksIsRecordedLoggedAndJumps()
         {
             var w = Build().Rows("SC", "SC_R01").Rows("GF", Marks);

@@ -53,7 +53,9 @@ namespace Qualalin.Tests.Adv2
 
             w.Lib = Scenes.Library();
 
-            w.Game = Make<QualalinGame>("QualalinGame");
+            w.Game = Inactive("QualalinGame", typeof(QualalinGame)).GetComponent<QualalinGame>();
+            Scenes.SaveSizes(w.Game);
+            w.Game.gameObject.SetActive(true);
             w.Game.switchNativeCall = w.Game.gameObject.AddComponent<Qualalin.Switch.SwitchNativeCall>();
             w.Game.gamedata = Child<QualalinGameData>(w.Game, "QualalinGameData");
             foreach (var f in typeof(QualalinGameData).GetFields())

@@ -51,6 +51,43 @@ namespace Qualalin.Tests.DebugUi
         }
 
         [Fact]
+        public void LogWindowKeepsTheNewestLinesOfTheTypesSwitchedOnAndItsButtonHidesTheView()
+        {
+            UnityEngine.Debug.output = null;
+            Text text = null;
+            Button button = null;
+            GameObject view = null;
+            Rig.Scene(() =>
+            {
+                var window = Rig.Make<LogMessage>("LogMessage");
+                view = Rig.Child<ScrollRect>(window, "ScrollView").gameObject;
+                text = Rig.Child<Text>(view.GetComponent<ScrollRect>(), "Text");
+                button = Rig.Child<Button>(window, "DispButton");
+                Rig.Child<Text>(button, "Text");
+                Rig.Set(window, "textUI", text);
+                Rig.Set(window, "scrollViewObj", view);
+                Rig.Set(window, "scrollRect", view.GetComponent<ScrollRect>());
+                Rig.Set(window, "dispCtrlBtn", button);
+                Rig.Set(window, "MaxLog", 2);
+                Rig.Set(window, "logTypeWarning", false);
+            });
+            UnityEngine.Debug.Log("first line");
+            UnityEngine.Debug.LogWarning("a warning");
+            UnityEngine.Debug.LogError("an error");
+            UnityEngine.Debug.Log("last line");
+            Assert.DoesNotContain("first line", text.text);
+            Assert.DoesNotContain("a warning", text.text);
+            Assert.StartsWith("an error", text.text);
+            Assert.Contains("last line", text.text);
+
+            button.onClick.Invoke();
+            Assert.False(view.activeSelf);
+            Assert.Equal("表示", button.GetComponentInChildren<Text>().text);
+            button.onClick.Invoke();
+            Assert.True(view.activeSelf);
+        }
+
+        [Fact]
         public void OverlayStartsHiddenAndAMenuEntryRecordsItsMode()
         {
             var game = Rig.Managers();

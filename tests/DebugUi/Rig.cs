@@ -62,6 +62,7 @@ namespace Qualalin.Tests.DebugUi
             Scene(() =>
             {
                 game = Make<QualalinGame>("QualalinGame");
+                Scenes.SaveSizes(game);
                 game.switchNativeCall = game.gameObject.AddComponent<Qualalin.Switch.SwitchNativeCall>();
                 Scenes.Library();
                 Scenes.Overlays();

@@ -30,6 +30,7 @@ namespace Qualalin.Tests.SaveData
             {
                 Scenes.Library();
                 var game = Make<QualalinGame>("QualalinGame");
+                Scenes.SaveSizes(game);
                 game.switchNativeCall = game.gameObject.AddComponent<SwitchNativeCall>();
                 Scenes.Overlays();
                 Scenes.Dialogs<DialogBase>();

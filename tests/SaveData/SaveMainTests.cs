@@ -117,6 +117,39 @@ namespace Qualalin.Tests.SaveData
             bytes[32 + 20000] ^= 0x5a;
             File.WriteAllBytes(File0, bytes);
             File.WriteAllBytes(File1, File.ReadAllBytes(File1)[..32]);
+            StartupReportsBothBrokenAndRecreated(sm);
+            Assert.NotEqual(bytes, File.ReadAllBytes(File0));
+            Assert.True(new FileInfo(File1).Length > game.SaveNotesSize);
+
+            // the recreated file holds the system data in memory and loads clean
+            game.penv.scripts.InitData();
+            Assert.Equal(SaveLoad.ErrorCode.None, sm.saveload.LoadNonDialog(SaveLoad.SlotNo.System));
+            Assert.True(game.penv.ReadByte(SaveLoad.systemDataBuff));
+            Assert.True(game.penv.scripts.Get(3));
+        }
+
+        [Fact]
+        public void GarbageSystemFileAndAChangedNotesByteAreReportedBrokenAndRecreated()
+        {
+            var game = Rig.Boot();
+            var sm = game.saveMain;
+            Rig.Run(sm.CoStartup());
+
+            // 3,000 random bytes do not decrypt; a changed byte in the notes block decrypts but does not deserialize
+            var garbage = new byte[3000];
+            new System.Random(17).NextBytes(garbage);
+            File.WriteAllBytes(File0, garbage);
+            var global = File.ReadAllBytes(File1);
+            global[32 + 1000] ^= 0x5a;
+            File.WriteAllBytes(File1, global);
+            StartupReportsBothBrokenAndRecreated(sm);
+            Assert.Equal(SaveLoad.ErrorCode.None, sm.saveload.LoadNonDialog(SaveLoad.SlotNo.System));
+            Assert.Equal(SaveLoad.ErrorCode.None, sm.saveload.LoadNonDialog(SaveLoad.SlotNo.Global));
+            Assert.True(QualalinGame.ReadBinaryData(SaveLoad.globalDataBuff, ref game.ndat));
+        }
+
+        static void StartupReportsBothBrokenAndRecreated(SaveMain sm)
+        {
             var shown = new HashSet<string>();
             int n = 0;
             Rig.Run(sm.CoStartup(), () =>
@@ -129,14 +162,6 @@ namespace Qualalin.Tests.SaveData
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemCreateOk), shown);
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveGlobalBroken), shown);
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveGlobalCreateOk), shown);
-            Assert.NotEqual(bytes, File.ReadAllBytes(File0));
-            Assert.True(new FileInfo(File1).Length > game.SaveNotesSize);
-
-            // the recreated file holds the system data in memory and loads clean
-            game.penv.scripts.InitData();
-            Assert.Equal(SaveLoad.ErrorCode.None, sm.saveload.LoadNonDialog(SaveLoad.SlotNo.System));
-            Assert.True(game.penv.ReadByte(SaveLoad.systemDataBuff));
-            Assert.True(game.penv.scripts.Get(3));
         }
     }
 }

@@ -42,6 +42,7 @@ namespace Qualalin.Tests.Screens1
 
             Make<QualalinGame>("QualalinGame", g =>
             {
+                Qualalin.Start.Scenes.SaveSizes(g);
                 g.switchNativeCall = (SwitchNativeCall)Fill(g.gameObject.AddComponent<SwitchNativeCall>());
                 g.gamedata = Node("QualalinGameData", g, typeof(QualalinGameData)).GetComponent<QualalinGameData>();
                 g.appGameData = Node("AppGameData", g, typeof(AppGameData)).GetComponent<AppGameData>();

@@ -85,10 +85,9 @@ namespace Qualalin.Adv2
 
             scriptEnv.Clear();
 
-            // Adds the "SCR_" prefix only when it is missing; a non-empty label shorter than four
-            // characters makes Substring throw. Example: "OPEN" becomes "SCR_OPEN", while
-            // "SCR_OPEN" is kept as is.
-            if ((szStartLabel != "") && (szStartLabel.Substring(0, 4) != "SCR_"))
+            // Adds the "SCR_" prefix only when it is missing. Example: "OPEN" becomes "SCR_OPEN",
+            // "B2" becomes "SCR_B2", while "SCR_OPEN" is kept as is.
+            if ((szStartLabel != "") && !szStartLabel.StartsWith("SCR_", System.StringComparison.Ordinal))
             {
                 szStartLabel = "SCR_" + szStartLabel;
             }

@@ -51,7 +51,7 @@ namespace Qualalin.Game
         void Awake()
         {
             UnityEngine.Application.logMessageReceived += OnLogMessage;
-            dispCtrlBtn.onClick.AddListener(() => { });
+            dispCtrlBtn.onClick.AddListener(() => { OnClickedDispBtn(); });
             
             // Reserves room for 100 entries, independent of MaxLog.
             logMsg = new List<string>(100);
@@ -82,6 +82,37 @@ namespace Qualalin.Game
 
         void OnLogMessage(string i_logText, string i_stackTrace, LogType i_type)
         {
+            string szLogMsg = "";
+            switch( i_type )
+            {
+                case LogType.Error:
+                    GetLogMsg( ref szLogMsg, logTypeError, i_logText, i_stackTrace, null );
+                    break;
+                case LogType.Assert:
+                    GetLogMsg( ref szLogMsg, logTypeAssert, i_logText, i_stackTrace, null );
+                    break;
+                case LogType.Warning:
+                    GetLogMsg( ref szLogMsg, logTypeWarning, i_logText, i_stackTrace, null );
+                    break;
+                case LogType.Log:
+                    GetLogMsg( ref szLogMsg, logTypeLog, i_logText, i_stackTrace, null );
+                    break;
+                case LogType.Exception:
+                    GetLogMsg( ref szLogMsg, logTypeException, i_logText, i_stackTrace, null );
+                    break;
+            }
+            if( string.IsNullOrEmpty( szLogMsg ) )
+            {
+                return;
+            }
+
+            if( logMsg.Count >= MaxLog )
+            {
+                logMsg.RemoveAt( 0 );
+            }
+            logMsg.Add( szLogMsg );
+            textUI.text = string.Join( Environment.NewLine, logMsg );
+            isTextUpdate = true;
         }
 
         [Conditional("_USE_LOGMESSAGE")]

@@ -33,16 +33,14 @@ namespace Qualalin.Game
 
         public int defaultFrameRate = DEFAULT_FRAME_RATE;
 
-        // Defaults for when no scene sets them: the system save is 47,872 bytes, a gbal slot about 14 KB,
-        // ndat with 120 notes about 36 KB, and the quick/auto rings use slots 100..119.
-        [SerializeField] private int systemSaveDataSize = 65536;
-        [SerializeField] private int globalSaveDataMax = 120;     // セーブページ＋クイック＋オートの総数
+        [SerializeField] private int systemSaveDataSize = 32768;
+        [SerializeField] private int globalSaveDataMax = 100;     // セーブページの総数
         [SerializeField] private int gbalSaveDataMax = 100;     // セーブページの総数
         [SerializeField] private int quickSaveDataOfs   = 100;      // クイックセーブ用のインデックスオフセット
         [SerializeField] private int autoSaveDataOfs    = 110;      // オートセーブ用のインデックスオフセット
         [SerializeField] private int saveDataPageMax  = 10;     // セーブデータ切り替えページの最大
-        [SerializeField] private int globalSaveDataSize = 32768; // セーブデータ内のゲーム変数の容量
-        [SerializeField] private int saveNotesSize = 65536; // セーブデータ内のノートの容量
+        [SerializeField] private int globalSaveDataSize = 8192; // セーブデータ内のゲーム変数の容量
+        [SerializeField] private int saveNotesSize = 32768; // セーブデータ内のノートの容量
 
         public PrjSystemSaveData penv;    // playenv
         public PrjGlobalSaveData gbal;    // 全体データ
@@ -308,9 +306,15 @@ namespace Qualalin.Game
             using (var ms = new MemoryStream(ByteArray))
             {
                 var bf = new BinaryFormatter();
-                ClassData = (T)bf.Deserialize(ms);
+                try
+                {
+                    ClassData = (T)bf.Deserialize(ms);
+                    bRet = true;
+                }
+                catch (System.Runtime.Serialization.SerializationException)
+                {
+                }
                 ms.Close();
-                bRet = true;
             }
             return bRet;
         }

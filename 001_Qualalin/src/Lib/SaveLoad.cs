@@ -355,18 +355,23 @@ namespace Qualalin.Lib
 
                     ICryptoTransform transform = aesManaged.CreateDecryptor(aesManaged.Key, aesManaged.IV);
 
-                    using (CryptoStream cryptoStream = new CryptoStream(fileStream, transform, CryptoStreamMode.Read))
+                    try
                     {
-                        // Reads until the stream ends, since one Read may return a part only.
-                        int total = 0, read;
-                        while ((read = cryptoStream.Read(decryptedBytes, total, decryptedBytes.Length - total)) > 0)
-                            total += read;
-                        bError = false;
+                        using (CryptoStream cryptoStream = new CryptoStream(fileStream, transform, CryptoStreamMode.Read))
+                        {
+                            // Reads until the stream ends, since one Read may return a part only.
+                            int total = 0, read;
+                            while ((read = cryptoStream.Read(decryptedBytes, total, decryptedBytes.Length - total)) > 0)
+                                total += read;
+                            bError = false;
+                        }
+                    }
+                    catch (CryptographicException)
+                    {
                     }
                 }
             }
-            // bError is cleared inside the using block, so a wrong password or corrupted padding
-            // throws out of this method rather than returning Broken.
+            // A wrong password or corrupted padding leaves bError set, so the load returns Broken.
             if (bError)
             {
                 errorCode = ErrorCode.Broken;
