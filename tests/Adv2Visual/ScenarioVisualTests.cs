@@ -66,13 +66,24 @@ namespace Qualalin.Tests.Adv2Visual
         }
 
         [Fact]
-        public void EgpTransitionClearsThePersonsAndTheirRecords()
+        public void Mg1LookIsRecordedAndAnEgpFadeClearsThePersonsAndTheRecordsFromBustToMg1()
         {
-            Play(("XLCYDRAW", new[] { "XLCYLOAD,Lucy.Type.BACK,BG_001", "XLCYLOAD,Lucy.Type.BUST,BU_KON_DEF_00NML", "XLCYFADE,,0" }),
-                 ("XLCYDRAW", new[] { "XLCYFLAG,TransitionType.EGP", "XLCYLOAD,Lucy.Type.BACK,BG_002", "XLCYFADE,,0.1" }));
+            Start(("XLCYDRAW", new[] { "XLCYLOAD,Lucy.Type.BACK,BG_001", "XLCYLOAD,Lucy.Type.BUST,BU_KON_DEF_00NML", "XLCYLOAD,Lucy.Type.MG_1,MG_A", "XLCYFADE,,0" }),
+                  ("XMESS", new[] { "half" }), ("XWAI", new string[0]),
+                  ("XLCYDRAW", new[] { "XLCYFLAG,TransitionType.EGP", "XLCYLOAD,Lucy.Type.BACK,BG_002", "XLCYFADE,,0.1" }));
+            Assert.True(UnityHost.RunUntil(() => w.MessText == "half", 900), w.Log.ToString());
+            Assert.Equal("MG_A", lucy.GetFileName(Lucy.Type.MG_1));
+            Assert.Equal("MG_A", w.Game.gbal.adv2.scriptCmd.GetLcyCmdSame(Lucy.Type.MG_1));
+
+            for (int i = 0; i < 20 && w.MessText != "done"; i++)
+            {
+                Input.HostPressKey(KeyCode.Return);
+                UnityHost.RunFrames(15);
+            }
             Assert.Equal("BG_002", lucy.GetFileName(Lucy.Type.BACK));
             Assert.Equal("", lucy.GetFileName(Lucy.Type.BUST));
             Assert.Equal("", w.Game.gbal.adv2.scriptCmd.GetLcyCmdSame(Lucy.Type.BUST));
+            Assert.Equal("", w.Game.gbal.adv2.scriptCmd.GetLcyCmdSame(Lucy.Type.MG_1));
             Assert.Equal("BG_002", w.Game.gbal.adv2.scriptCmd.GetLcyCmdSame(Lucy.Type.BACK));
             Assert.Equal("", w.Log.ToString());
         }

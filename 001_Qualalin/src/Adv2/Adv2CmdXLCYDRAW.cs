@@ -38,10 +38,10 @@ public class Adv2CmdXLCYDRAW:Adv2CmdBase{
 			case Adv2Enum.Cmd.XLCYFADE:{
 				float time=Adv2CommandBase.GetTime( arg2[2] , 0.25f );
 				yield return QualalinGame.Instance.lucy.CoFade(time);
-				// An EGP transition clears the recorded commands for every recorded layer from BUST
+				// An EGP transition clears the recorded commands for every layer from BUST to MAX
 				// after the fade.
 				if(transitiontype=="TransitionType.EGP"){
-					for(Game.Lucy.Type lcytype=Game.Lucy.Type.BUST;(int)lcytype<Adv2Global.ScriptCmd.LCY_LOG_MAX;lcytype++){
+					for(Game.Lucy.Type lcytype=Game.Lucy.Type.BUST;(int)lcytype<(int)Game.Lucy.Type.MAX;lcytype++){
 						QualalinGame.Instance.gbal.adv2.scriptCmd.SetLcyCmd(lcytype,"");
 					}
 				}
