@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's SteamAPI, SteamClient, SteamUserStats, SteamFriends, SteamApps (plain, in memory; Init fails unless a test sets SteamStandIn.InitSucceeds).
+// Stand-in for Steamworks.NET's SteamAPI, SteamClient, SteamUserStats, SteamFriends, SteamApps (plain, in memory; Init fails and the language is empty unless a test sets SteamStandIn.InitSucceeds and GameLanguage).
 using System.Collections.Generic;
 using System.Text;
 
@@ -9,6 +9,8 @@ namespace Steamworks
     public static class SteamStandIn
     {
         public static bool InitSucceeds;
+        /// <summary>The client's language; empty unless a test sets it.</summary>
+        public static string GameLanguage = "";
         internal static bool Initialized;
         internal static readonly Dictionary<string, bool> Achievements = new Dictionary<string, bool>();
         internal static SteamAPIWarningMessageHook_t WarningHook;
@@ -17,6 +19,7 @@ namespace Steamworks
         public static void Reset()
         {
             InitSucceeds = false;
+            GameLanguage = "";
             Initialized = false;
             Achievements.Clear();
             WarningHook = null;
@@ -65,6 +68,6 @@ namespace Steamworks
 
     public static class SteamApps
     {
-        public static string GetCurrentGameLanguage() { return "english"; }
+        public static string GetCurrentGameLanguage() { return SteamStandIn.GameLanguage; }
     }
 }

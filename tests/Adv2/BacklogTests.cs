@@ -8,7 +8,7 @@ using static Qualalin.Tests.Adv2.ScenarioWorld;
 
 namespace Qualalin.Tests.Adv2
 {
-    /// <summary>Job 24: the backlog ring, its list window, voice replay and the jump back.</summary>
+    /// <summary>The backlog ring, its list window, voice replay and the jump back.</summary>
     public class BacklogTests : HostTest
     {
         static void Press(KeyCode key) { Input.HostPressKey(key); UnityHost.RunFrames(2); }

@@ -8,7 +8,7 @@ using static Qualalin.Tests.Adv2.ScenarioWorld;
 
 namespace Qualalin.Tests.Adv2
 {
-    /// <summary>Job 23: Adv2Input's keys over a running scenario, the text window and the live language switch.</summary>
+    /// <summary>Adv2Input's keys over a running scenario, the text window and the live language switch.</summary>
     public class InputTests : HostTest
     {
         static void Press(KeyCode key) { Input.HostPressKey(key); UnityHost.RunFrames(2); }

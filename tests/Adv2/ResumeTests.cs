@@ -7,7 +7,7 @@ using static Qualalin.Tests.Adv2.ScenarioWorld;
 
 namespace Qualalin.Tests.Adv2
 {
-    /// <summary>Job 25: a quick save taken mid-scenario, quick-loaded later, resumes at its line with its layers
+    /// <summary>A quick save taken mid-scenario, quick-loaded later, resumes at its line with its layers
     /// and sound (Adv2MgrBase.CoRestore and the restore branch of Adv2Engine).</summary>
     public class ResumeTests : HostTest
     {

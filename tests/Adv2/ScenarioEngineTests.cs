@@ -28,7 +28,7 @@ namespace Qualalin.Tests.Adv2
 
         static void Press(KeyCode key) { Input.HostPressKey(key); UnityHost.RunFrames(2); }
 
-        /// <summary>Job 20: Process transits to Adv2, the manager starts the engine on gbal.adv2's script, and the
+        /// <summary>Process transits to Adv2, the manager starts the engine on gbal.adv2's script, and the
         /// script's message, choice, flag, XLOAD and XIF lines run to XEOS.</summary>
         [Fact]
         public void ScenarioRunsFromProcessThroughChoiceAndSecondScriptToItsEnd()

@@ -8,7 +8,7 @@ using static Qualalin.Tests.Adv2.ScenarioWorld;
 
 namespace Qualalin.Tests.Adv2
 {
-    /// <summary>Job 20's rules: conditions, flag setters and jumps, waits, sound, read marks, autosave points.</summary>
+    /// <summary>Conditions, flag setters and jumps, waits, sound, read marks, autosave points.</summary>
     public class ScenarioRuleTests : HostTest
     {
         static readonly string[] Marks = Enumerable.Range(1, 14).Select(i => "GF_M" + i).ToArray();

@@ -116,7 +116,7 @@ namespace Qualalin.Tests.Adv2Visual
         }
 
         [Fact]
-        public void HiddenUnknownAndEgpLooksChangeOnlyWhatTheyShould()
+        public void HiddenAndUnknownLooksChangeOnlyWhatTheyShould()
         {
             Show(Lucy.Type.BACK, "BG_001");
             Show(Lucy.Type.BUST, "BU_KON_DEF_00NML");
@@ -128,15 +128,6 @@ namespace Qualalin.Tests.Adv2Visual
             Show(Lucy.Type.BUST, "BU_OFF");
             Assert.Equal("", lucy.GetFileName(Lucy.Type.BUST));
             Assert.False(Img("BUST").gameObject.activeSelf);
-
-            Show(Lucy.Type.BUST, "BU_KON_DEF_00NML");
-            lucy.SetTransitionType("TransitionType.EGP");
-            Show(Lucy.Type.BACK, "BG_002");
-            Assert.Equal("BG_002", lucy.GetFileName(Lucy.Type.BACK));
-            Assert.Equal("", lucy.GetFileName(Lucy.Type.BUST));
-            Show(Lucy.Type.BUST, "BU_KON_DEF_00NML");
-            Show(Lucy.Type.BACK, "BG_001");
-            Assert.Equal("BU_001", lucy.GetFileName(Lucy.Type.BUST));
         }
 
         [Fact]

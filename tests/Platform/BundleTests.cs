@@ -14,7 +14,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 namespace Qualalin.Tests.Platform
 {
     /// <summary>
-    /// Jobs 8 and 15: asset bundles by name with their dependencies, tagged by mode and unloaded by mode, name or type;
+    /// Asset bundles by name with their dependencies, tagged by mode and unloaded by mode, name or type;
     /// the add-on content lookups. Bundles here are the host's registered ones: Unity's own bundle format (and scene
     /// bundles) cannot be read without Unity.
     /// </summary>

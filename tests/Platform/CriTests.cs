@@ -11,7 +11,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Jobs 9, 10 and 11 on the CRI stand-ins: the file system's archives, the sound library, the movie player.</summary>
+    /// <summary>On the CRI stand-ins: the file system's archives, the sound library, the movie player.</summary>
     public class CriTests : HostTest
     {
         const string ScriptJson = "{\"label\":[],\"message\":[{\"function\":\"XEOS\",\"argument\":[]}]}";

@@ -12,7 +12,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Job 7: common dialogs, their buttons and callbacks, the message tables, and the exit confirm.</summary>
+    /// <summary>Common dialogs, their buttons and callbacks, the message tables, and the exit confirm.</summary>
     public class DialogTests : HostTest
     {
         static string name;

@@ -7,7 +7,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Job 6: the fade overlay, its colour, image and mask forms, the instant forms and the scene-loading forms.</summary>
+    /// <summary>The fade overlay, its colour, image and mask forms, the instant forms and the scene-loading forms.</summary>
     public class FadeTests : HostTest
     {
         static Fade F { get { return Fade.Instance; } }

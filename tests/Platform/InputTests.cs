@@ -9,7 +9,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Job 5: Joycon as QualalinLib polls it each frame, its mask sets, the name gate and the exit dialog block.</summary>
+    /// <summary>Joycon as QualalinLib polls it each frame, its mask sets, the name gate and the exit dialog block.</summary>
     public class InputTests : HostTest
     {
         static void Open(string name) { Joycon.ValidName = name; Joycon.enabled = true; }

@@ -7,7 +7,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Job 4: Process finds managers by name, transits, loads over, stacks and clears modes.</summary>
+    /// <summary>Process finds managers by name, transits, loads over, stacks and clears modes.</summary>
     public class ModeTests : HostTest
     {
         static bool Settled(Process.Mode mode) { return Until(() => Proc.NowMode == mode && !Proc.isTransit && Joycon.enabled, 300); }

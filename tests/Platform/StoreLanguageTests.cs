@@ -14,7 +14,7 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Jobs 2 and 3: the store gate in the splash, achievements, and the language choice.</summary>
+    /// <summary>The store gate in the splash, achievements, and the language choice.</summary>
     public class StoreLanguageTests : HostTest
     {
         static Options Opt { get { return QualalinGame.Instance.penv.options; } }
@@ -54,6 +54,7 @@ namespace Qualalin.Tests.Platform
         public void FirstLaunchStartsOnTheStoreLanguageTheCursorWrapsAndConfirmGoesToMain()
         {
             SteamStandIn.InitSucceeds = true;
+            SteamStandIn.GameLanguage = "japanese";
             try
             {
                 Scenes.Register();
@@ -61,9 +62,9 @@ namespace Qualalin.Tests.Platform
                 Assert.True(Until(() => Joycon.ValidName == "LanguageSelect" && Joycon.enabled, 600));
                 Assert.True(SteamManagerQualalin.Initialized);
                 Assert.Null(Dialog);
-                Assert.Equal(Language.Mode.En, Opt.LanguageMode);
+                Assert.Equal(Language.Mode.Jp, Opt.LanguageMode);
 
-                Press(KeyCode.DownArrow);
+                Press(KeyCode.UpArrow);
                 Assert.Equal(Language.Mode.Tw, Opt.LanguageMode);
                 Press(KeyCode.DownArrow);
                 Assert.Equal(Language.Mode.Jp, Opt.LanguageMode);

@@ -8,9 +8,9 @@ using static Qualalin.Tests.Screens1.ScreenWorld;
 namespace Qualalin.Tests.Screens2
 {
     /// <summary>
-    /// What the screens of jobs 32–36 reach beyond the shared screen world: the main menu overlay (its dictionary
-    /// and manual parts are wired by the tests that use them) and the language word tables, both as the
-    /// ManagerScene holds them.
+    /// What the save/load, manual, dictionary, talk and extras screens reach beyond the shared screen world:
+    /// the main menu overlay (its dictionary and manual parts are wired by the tests that use them) and the
+    /// language word tables, both as the ManagerScene holds them.
     /// </summary>
     static class Rig
     {

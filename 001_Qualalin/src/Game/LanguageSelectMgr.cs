@@ -65,11 +65,16 @@ namespace Qualalin.Game
                 // be picked while the screen is still appearing.
                 yield return ModeFin();
                 SingletonMonoBehaviour<TouchRejecter>.Instance.Touch(true);
-                // Under an open exit confirm the name is handed back when that dialog closes, as ManagerBase does.
+                // Under an open exit confirm the name is handed back when that dialog
+                // closes, as ManagerBase does.
                 if (SingletonMonoBehaviour<ExitConfirmManager>.Instance.opened)
-                    SingletonMonoBehaviour<QualalinGame>.Instance.oldJoyconValidName = "LanguageSelect";
+                {
+                    QualalinGame.Instance.oldJoyconValidName = "LanguageSelect";
+                }
                 else
+                {
                     Lib.Joycon.ValidName = "LanguageSelect";
+                }
                 Lib.Joycon.enabled   = true;
             }
         }

@@ -10,11 +10,11 @@ using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform
 {
-    /// <summary>Jobs 16 and 17: the window calls through user32 and the Switch calls, on their stand-ins.</summary>
-    public class NativeTests : HostTest
+    /// <summary>The window calls through user32 and the Switch calls, on their stand-ins.</summary>
+    public class WindowAndSwitchTests : HostTest
     {
         [Fact]
-        public void TheWindowIsSizedFromAwakeAndItsTitleBarHiddenOnRequest()
+        public void TheWindowWakesWithoutErrorsAndItsTitleBarIsHiddenOnRequest()
         {
             var errors = new System.Collections.Generic.List<string>();
             Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(m); };
