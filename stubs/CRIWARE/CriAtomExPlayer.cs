@@ -4,7 +4,7 @@ using UnityEngine;
 
 public struct CriAtomExPlayback
 {
-    public enum Status { Prep = 0, Playing, Removed }
+    public enum Status { Playing = 1, Removed }
 
     internal sealed class State
     {

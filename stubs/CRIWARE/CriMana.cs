@@ -6,7 +6,7 @@ namespace CriMana
 {
     public class Player
     {
-        public enum Status { Stop, Dechead, WaitPrep, Prep, Ready, Playing, PlayEnd, Error, StopProcessing, ReadyForRendering }
+        public enum Status { Stop, Playing = 5, PlayEnd, Error }
         public enum SetMode { New }
 
         internal const float MovieLength = 1f;

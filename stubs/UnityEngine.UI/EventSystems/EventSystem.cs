@@ -28,7 +28,6 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModuleOwner = eventSystem; }
         readonly EventSystem currentInputModuleOwner;
-        public GameObject selectedObject { get { return currentInputModuleOwner?.currentSelectedGameObject; } }
     }
 
     public class PointerEventData : BaseEventData

@@ -3,8 +3,8 @@ using System;
 
 namespace NaughtyAttributes
 {
-    public enum EInfoBoxType { Normal, Warning, Error }
-    public enum EButtonEnableMode { Always, Editor, Playmode }
+    public enum EInfoBoxType { Normal, Warning }
+    public enum EButtonEnableMode { Always }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class ReadOnlyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class EnumFlagsAttribute : Attribute { }

@@ -32,41 +32,6 @@ namespace UnityEngine
             return t.IsSerializable || t.Namespace == "UnityEngine";
         }
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            var ms = new MemoryStream();
-            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-                WriteObject(w, obj, 0);
-            return Encoding.UTF8.GetString(ms.ToArray());
-        }
-        static void WriteObject(Utf8JsonWriter w, object obj, int depth)
-        {
-            w.WriteStartObject();
-            if (obj != null && depth < 10)
-                foreach (var f in Fields(obj.GetType())) { w.WritePropertyName(f.Name); WriteValue(w, f.GetValue(obj), f.FieldType, depth); }
-            w.WriteEndObject();
-        }
-        static void WriteValue(Utf8JsonWriter w, object v, Type t, int depth)
-        {
-            if (t == typeof(string)) w.WriteStringValue((string)v ?? "");
-            else if (t == typeof(bool)) w.WriteBooleanValue((bool)v);
-            else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(v));
-            else if (t == typeof(float)) w.WriteRawValue(((float)v).ToString("R", CultureInfo.InvariantCulture));
-            else if (t == typeof(double)) w.WriteNumberValue((double)v);
-            else if (t == typeof(char)) w.WriteNumberValue((char)v);
-            else if (t.IsPrimitive) w.WriteRawValue(Convert.ToString(v, CultureInfo.InvariantCulture));
-            else if (t.IsArray || IsList(t))
-            {
-                w.WriteStartArray();
-                if (v != null) foreach (var e in (IEnumerable)v) WriteValue(w, e, Elem(t), depth + 1);
-                w.WriteEndArray();
-            }
-            else if (typeof(Object).IsAssignableFrom(t)) { w.WriteStartObject(); w.WriteNumber("instanceID", v is Object o && o ? o.GetInstanceID() : 0); w.WriteEndObject(); }
-            else WriteObject(w, v ?? Create(t), depth + 1);
-        }
-
         static object Create(Type t) { return t == typeof(string) ? "" : Activator.CreateInstance(t, true); }
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type)

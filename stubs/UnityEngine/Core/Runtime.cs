@@ -14,9 +14,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
         internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1f; frameCount = 0; }
@@ -38,19 +35,11 @@ namespace UnityEngine
         public static event Func<bool> wantsToQuit;
         public static event Action quitting;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
         public static string productName = "Qualalin";
-        public static string companyName = "";
-        public static string version = "1.0";
         public static string persistentDataPath;
         public static string streamingAssetsPath;
         public static string dataPath;
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isFocused { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-        public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
 
         internal static void Reset()
         {
@@ -69,7 +58,6 @@ namespace UnityEngine
             quitting?.Invoke();
             UnityHost.QuitRequested = true;
         }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         internal static void Log(string condition, string stack, LogType type)
         {
             logMessageReceived?.Invoke(condition, stack, type);
@@ -85,10 +73,7 @@ namespace UnityEngine
     public interface ILogger : ILogHandler
     {
         bool logEnabled { get; set; }
-        LogType filterLogType { get; set; }
-        ILogHandler logHandler { get; set; }
         void Log(LogType logType, object message);
-        void Log(object message);
     }
     public class Logger : ILogger
     {
@@ -98,7 +83,6 @@ namespace UnityEngine
         public ILogHandler logHandler { get; set; }
         bool Allowed(LogType t) { return logEnabled && (t == LogType.Exception || t <= filterLogType); }
         public void Log(LogType logType, object message) { if (Allowed(logType)) logHandler.LogFormat(logType, null, "{0}", message); }
-        public void Log(object message) { Log(LogType.Log, message); }
         public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (Allowed(logType)) logHandler.LogFormat(logType, context, format, args); }
         public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
     }
@@ -117,29 +101,16 @@ namespace UnityEngine
         /// <summary>Where log lines go besides logMessageReceived (the host sets it; null: nowhere).</summary>
         public static TextWriter output = Console.Out;
         public static ILogger unityLogger { get; } = new Logger(new Handler());
-        public static bool isDebugBuild { get { return true; } }
         static void Write(LogType t, string msg, string stack)
         {
             output?.WriteLine((t == LogType.Log ? "" : "[" + t + "] ") + msg);
             Application.Log(msg, stack, t);
         }
         public static void Log(object message) { unityLogger.Log(LogType.Log, message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { unityLogger.LogFormat(LogType.Log, null, format, args); }
         public static void LogWarning(object message) { unityLogger.Log(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { unityLogger.LogFormat(LogType.Warning, null, format, args); }
         public static void LogError(object message) { unityLogger.Log(LogType.Error, message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { unityLogger.LogFormat(LogType.Error, null, format, args); }
         public static void LogException(Exception exception) { unityLogger.LogException(exception, null); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogAssertion(object message) { unityLogger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition) { if (!condition) unityLogger.Log(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) unityLogger.Log(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs
@@ -158,14 +129,7 @@ namespace UnityEngine
         }
         static void Set(string key, object v) { Values[key] = JsonSerializer.SerializeToElement(v); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out var i) ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
@@ -183,15 +147,8 @@ namespace UnityEngine.SceneManagement
         internal UnityHost.SceneInfo info;
         internal Scene(UnityHost.SceneInfo info) { this.info = info; }
         public string name { get { return info?.name; } }
-        public string path { get { return info == null ? null : "Assets/Scenes/" + info.name + ".unity"; } }
-        public int buildIndex { get { return info?.buildIndex ?? -1; } }
         public int handle { get { return info?.handle ?? 0; } }
-        public bool isLoaded { get { return info != null && info.loaded; } }
         public bool IsValid() { return info != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public GameObject[] GetRootGameObjects() { return UnityHost.RootsOf(this).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) { return a.info == b.info; }
-        public static bool operator !=(Scene a, Scene b) { return a.info != b.info; }
         public override bool Equals(object o) { return o is Scene s && s.info == info; }
         public override int GetHashCode() { return handle; }
     }
@@ -207,26 +164,9 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(s, mode);
             if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(default, s);
         }
-        public static int sceneCount { get { return UnityHost.loadedScenes.Count; } }
-        public static Scene GetSceneAt(int index) { return UnityHost.loadedScenes[index]; }
         public static Scene GetActiveScene() { return UnityHost.activeScene; }
-        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; UnityHost.activeScene = scene; return true; }
         public static Scene GetSceneByName(string name) { return UnityHost.loadedScenes.FirstOrDefault(s => s.name == name); }
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { UnityHost.QueueSceneLoad(sceneName, mode, false); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return UnityHost.QueueSceneLoad(sceneName, mode, true); }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { go.MoveToScene(scene); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var s = GetSceneByName(sceneName);
-            var op = new AsyncOperation();
-            if (s.IsValid())
-            {
-                foreach (var go in s.GetRootGameObjects()) Object.DestroyImmediate(go);
-                s.info.loaded = false; UnityHost.loadedScenes.Remove(s);
-                sceneUnloaded?.Invoke(s);
-            }
-            op.SetDone();
-            return op;
-        }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<Component> awakePending = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
-        static readonly List<(MonoBehaviour mb, string name, float time, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         static readonly List<string> sceneOrder = new List<string>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> sceneLoads = new List<(string, LoadSceneMode, AsyncOperation)>();
@@ -37,7 +36,7 @@ namespace UnityEngine
         {
             foreach (var go in AllObjects().ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             roots.Clear(); behaviours.Clear(); startPending.Clear(); awakePending.Clear(); coroutines.Clear();
-            destroyQueue.Clear(); invokes.Clear(); sceneLoads.Clear(); loadedScenes.Clear(); suspend = 0;
+            destroyQueue.Clear(); sceneLoads.Clear(); loadedScenes.Clear(); guiClicks.Clear(); suspend = 0;
             DontDestroyScene = NewScene("DontDestroyOnLoad"); PrefabScene = NewScene("Prefabs");
             activeScene = NewScene("Untitled"); loadedScenes.Add(activeScene); buildingScene = default;
             QuitRequested = false; FrameEnded = null;
@@ -120,7 +119,6 @@ namespace UnityEngine
                 if (!r.destroyed && r.sceneRef.info != PrefabScene.info)
                     foreach (var t in r.transform.SelfAndDescendants()) yield return t.gameObject;
         }
-        internal static IEnumerable<GameObject> RootsOf(Scene s) { return roots.Where(g => !g.destroyed && g.sceneRef.info == s.info); }
 
         // ---- lifecycle ----
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -233,7 +231,7 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (disable && c.enabledOn) Disable(c);
             if (c.awoken) Invoke(c, "OnDestroy");
-            if (c is MonoBehaviour mb) { StopAllCoroutines(mb); CancelInvoke(mb, null); }
+            if (c is MonoBehaviour mb) StopAllCoroutines(mb);
             c.destroyed = true;
             behaviours.Remove(c); startPending.Remove(c);
         }
@@ -406,17 +404,13 @@ namespace UnityEngine
                 if (Ready(co, endOfFrame)) Step(co);
             }
         }
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine, string name)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine)
         {
             foreach (var c in coroutines.ToArray())
-                if (c.owner == owner && (c == co || (routine != null && c.root == routine) || (name != null && c.root.GetType().Name.StartsWith("<" + name + ">"))))
+                if (c.owner == owner && (c == co || (routine != null && c.root == routine)))
                     Finish(c);
         }
         internal static void StopAllCoroutines(MonoBehaviour owner) { foreach (var c in coroutines.ToArray()) if (c.owner == owner) Finish(c); }
-
-        internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) { invokes.Add((mb, name, Time.time + t, repeat)); }
-        internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.mb == mb && i.name == name); }
 
         // ---- the frame loop ----
         /// <summary>Runs one frame: scene loads, input, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
@@ -429,13 +423,6 @@ namespace UnityEngine
             RunStarts();
             foreach (var c in behaviours.ToArray()) if (Live(c)) Invoke(c, "FixedUpdate");
             foreach (var c in behaviours.ToArray()) if (Live(c)) Invoke(c, "Update");
-            foreach (var i in invokes.ToArray())
-            {
-                if (Time.time < i.time || !invokes.Contains(i)) continue;
-                invokes.Remove(i);
-                if (i.repeat >= 0) invokes.Add((i.mb, i.name, i.time + Math.Max(i.repeat, 0.0001f), i.repeat));
-                if (!i.mb.destroyed) Invoke(i.mb, i.name);
-            }
             ResumeCoroutines(false, frame);
             foreach (var c in behaviours.ToArray()) if (Live(c)) Invoke(c, "LateUpdate");
             foreach (var c in behaviours.ToArray()) if (Live(c) && FindMethod(c.GetType(), "OnGUI") != null) Invoke(c, "OnGUI");
@@ -493,20 +480,12 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting { get { return !p(); } } }
     public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting { get { return p(); } } }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float end;
-        public WaitForSecondsRealtime(float time) { end = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < end - 1e-5f; } }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
         /// <summary>Marks the operation finished (used by the stand-in's loaders).</summary>
         public void SetDone() { isDone = true; progress = 1f; completed?.Invoke(this); }

@@ -78,7 +78,6 @@ namespace UnityEngine
 
         public struct Burst
         {
-            public float time;
             public MinMaxCurve count;
         }
 

@@ -30,8 +30,6 @@ namespace UnityEngine
     public static partial class UnityHost
     {
         static readonly List<string> guiClicks = new List<string>();
-        static readonly bool guiClicksHooked = HookGuiClicks();
-        static bool HookGuiClicks() { ResetParts += () => { lock (guiClicks) guiClicks.Clear(); }; return true; }
 
         // The next GUI.Button with this label (during OnGUI) returns true, once.
         public static void ClickGuiButton(string label) { lock (guiClicks) guiClicks.Add(label); }

@@ -1,24 +1,11 @@
-// Stand-in for Unity's Screen, Resolution, LayerMask, SystemInfo, Profiler, Resources, TextAsset, Gizmos and the platform enums (plain values from the .NET runtime).
+// Stand-in for Unity's Screen, Resolution, LayerMask, SystemInfo, Profiler, Resources, TextAsset, Gizmos and ThreadPriority (plain values from the .NET runtime).
 using System;
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
-        WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32
-    }
-
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German,
-        Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian,
-        Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum ThreadPriority { BelowNormal = 1, Normal = 2 }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 

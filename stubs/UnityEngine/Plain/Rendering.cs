@@ -49,7 +49,6 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) { props[nameID] = value; }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public float GetFloat(int nameID) { return Get<float>(nameID); }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
         public void SetInt(int nameID, int value) { SetFloat(nameID, value); }
         public void SetColor(string name, Color value) { props[Shader.PropertyToID(name)] = value; }
         public void SetColor(int nameID, Color value) { props[nameID] = value; }
@@ -66,8 +65,8 @@ namespace UnityEngine
     public enum TextureFormat
     {
         Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14,
-        RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, YUY2 = 21, RGB9e5Float = 22, BC6H = 24, BC7 = 25,
-        BC4 = 26, BC5 = 27, DXT1Crunched = 28, DXT5Crunched = 29, ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA8 = 47, RG16 = 62, R8 = 63
+        RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, BC6H = 24, BC7 = 25,
+        BC4 = 26, BC5 = 27, ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA8 = 47, RG16 = 62, R8 = 63
     }
 
     public class Texture : Object
