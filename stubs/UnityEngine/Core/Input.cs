@@ -18,7 +18,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>(), nextHeld = new HashSet<KeyCode>(), pulses = new HashSet<KeyCode>();
-        static readonly HashSet<string> buttons = new HashSet<string>(), prevButtons = new HashSet<string>(), nextButtons = new HashSet<string>(), buttonPulses = new HashSet<string>();
+        static readonly HashSet<string> buttons = new HashSet<string>(), prevButtons = new HashSet<string>(), buttonPulses = new HashSet<string>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition;
         public static Vector2 mouseScrollDelta;
@@ -29,13 +29,13 @@ namespace UnityEngine
         internal static void Reset()
         {
             held.Clear(); prev.Clear(); nextHeld.Clear(); pulses.Clear();
-            buttons.Clear(); prevButtons.Clear(); nextButtons.Clear(); buttonPulses.Clear(); axes.Clear();
+            buttons.Clear(); prevButtons.Clear(); buttonPulses.Clear(); axes.Clear();
             mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; inputString = "";
         }
         internal static void BeginFrame()
         {
             prev.Clear(); prev.UnionWith(held); held.Clear(); held.UnionWith(nextHeld); held.UnionWith(pulses); pulses.Clear();
-            prevButtons.Clear(); prevButtons.UnionWith(buttons); buttons.Clear(); buttons.UnionWith(nextButtons); buttons.UnionWith(buttonPulses); buttonPulses.Clear();
+            prevButtons.Clear(); prevButtons.UnionWith(buttons); buttons.Clear(); buttons.UnionWith(buttonPulses); buttonPulses.Clear();
         }
         internal static void EndFrame() { mouseScrollDelta = Vector2.zero; inputString = ""; }
 

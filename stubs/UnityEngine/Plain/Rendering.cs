@@ -122,8 +122,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { w = width; h = height; this.depth = depth; }
     }
 
     public sealed class Sprite : Object
