@@ -73,8 +73,6 @@ public class CriAtomCueSheet
 public class CriAtom : MonoBehaviour
 {
     static readonly Dictionary<string, CriAtomCueSheet> sheets = new Dictionary<string, CriAtomCueSheet>();
-    internal static string dspBusSetting;
-    internal static bool busAnalyzer;
 
     internal static byte[] ReadFile(CriFsBinder binder, string path)
     {
@@ -107,9 +105,9 @@ public class CriAtom : MonoBehaviour
         CriAtomExPlayback.StopAll(s.acb);
     }
 
-    static CriAtom() { UnityHost.ResetParts += () => { foreach (var n in new List<string>(sheets.Keys)) RemoveCueSheet(n); dspBusSetting = null; busAnalyzer = false; }; }
+    static CriAtom() { UnityHost.ResetParts += () => { foreach (var n in new List<string>(sheets.Keys)) RemoveCueSheet(n); }; }
 
-    public static void AttachDspBusSetting(string settingName) { dspBusSetting = settingName; }
+    public static void AttachDspBusSetting(string settingName) { }
 
-    public static void SetBusAnalyzer(bool sw) { busAnalyzer = sw; }
+    public static void SetBusAnalyzer(bool sw) { }
 }

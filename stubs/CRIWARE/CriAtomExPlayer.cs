@@ -75,9 +75,7 @@ public class CriAtomExPlayer
     string cueName;
     bool started, error;
     readonly List<uint> playbacks = new List<uint>();
-    internal float volume = 1f, releaseTime, timeStretchRatio = 1f, pan3dAngle, pan3dDistance, pan3dVolume = 1f;
-    internal string category;
-    internal uint voicePoolId;
+    internal float volume = 1f;
     internal readonly Dictionary<string, float> aisac = new Dictionary<string, float>();
 
     public void SetCue(CriAtomExAcb acb, string name) { this.acb = acb; cueName = name; }
@@ -123,15 +121,15 @@ public class CriAtomExPlayer
     internal void UpdateAll() { foreach (var id in playbacks) { var s = CriAtomExPlayback.Live(id); if (s != null) s.volume = volume; } }
 
     public void SetVolume(float volume) { this.volume = volume; }
-    public void SetCategory(string name) { category = name; }
-    public void UnsetCategory() { category = null; }
-    public void SetEnvelopeReleaseTime(float time) { releaseTime = time; }
-    public void SetVoicePoolIdentifier(uint identifier) { voicePoolId = identifier; }
+    public void SetCategory(string name) { }
+    public void UnsetCategory() { }
+    public void SetEnvelopeReleaseTime(float time) { }
+    public void SetVoicePoolIdentifier(uint identifier) { }
     public void SetAisacControl(string controlName, float value) { aisac[controlName] = value; }
-    public void SetDspTimeStretchRatio(float ratio) { timeStretchRatio = ratio; }
-    public void SetPan3dAngle(float angle) { pan3dAngle = angle; }
-    public void SetPan3dInteriorDistance(float distance) { pan3dDistance = distance; }
-    public void SetPan3dVolume(float volume) { pan3dVolume = volume; }
+    public void SetDspTimeStretchRatio(float ratio) { }
+    public void SetPan3dAngle(float angle) { }
+    public void SetPan3dInteriorDistance(float distance) { }
+    public void SetPan3dVolume(float volume) { }
 }
 
 public class CriAtomSource : MonoBehaviour
@@ -172,17 +170,12 @@ public class CriAtomExOutputAnalyzer
 
 public class CriAtomExStandardVoicePool
 {
-    internal readonly int numVoices, maxChannels, maxSamplingRate;
-    internal readonly bool streamingFlag;
-    internal bool dspTimeStretch;
-
     public uint identifier { get; private set; }
 
     public CriAtomExStandardVoicePool(int numVoices, int maxChannels, int maxSamplingRate, bool streamingFlag, uint identifier = 0)
     {
-        this.numVoices = numVoices; this.maxChannels = maxChannels; this.maxSamplingRate = maxSamplingRate;
-        this.streamingFlag = streamingFlag; this.identifier = identifier;
+        this.identifier = identifier;
     }
 
-    public void AttachDspTimeStretch() { dspTimeStretch = true; }
+    public void AttachDspTimeStretch() { }
 }

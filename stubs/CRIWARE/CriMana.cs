@@ -14,12 +14,11 @@ namespace CriMana
         CriFsBinder binder;
         string path;
         float elapsed;
-        internal float volume = 1f;
 
         public Status status { get; private set; }
         public bool additiveMode { get; set; }
 
-        public void SetVolume(float volume) { this.volume = volume; }
+        public void SetVolume(float volume) { }
 
         public bool SetFile(CriFsBinder binder, string moviePath, SetMode setMode = SetMode.New)
         {

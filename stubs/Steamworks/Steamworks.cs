@@ -13,8 +13,6 @@ namespace Steamworks
         public static string GameLanguage = "";
         internal static bool Initialized;
         internal static readonly Dictionary<string, bool> Achievements = new Dictionary<string, bool>();
-        internal static SteamAPIWarningMessageHook_t WarningHook;
-        internal static string LastOverlay;
 
         public static void Reset()
         {
@@ -22,8 +20,6 @@ namespace Steamworks
             GameLanguage = "";
             Initialized = false;
             Achievements.Clear();
-            WarningHook = null;
-            LastOverlay = null;
         }
     }
 
@@ -36,7 +32,7 @@ namespace Steamworks
 
     public static class SteamClient
     {
-        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) { SteamStandIn.WarningHook = pFunction; }
+        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) { }
     }
 
     public static class SteamUserStats
@@ -63,7 +59,7 @@ namespace Steamworks
 
     public static class SteamFriends
     {
-        public static void ActivateGameOverlay(string pchDialog) { SteamStandIn.LastOverlay = pchDialog; }
+        public static void ActivateGameOverlay(string pchDialog) { }
     }
 
     public static class SteamApps

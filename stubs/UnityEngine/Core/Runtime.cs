@@ -12,15 +12,14 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1f; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0; timeScale = 1f; frameCount = 0; }
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step; unscaledTime += step;
+            unscaledTime += step;
             deltaTime = step * timeScale; time += deltaTime;
         }
     }
@@ -156,9 +155,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
-        internal static void ResetEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void ResetEvents() { sceneLoaded = null; activeSceneChanged = null; }
         internal static void RaiseLoaded(Scene s, LoadSceneMode mode)
         {
             sceneLoaded?.Invoke(s, mode);

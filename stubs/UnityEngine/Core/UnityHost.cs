@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static partial class UnityHost
     {
-        internal class SceneInfo { public string name; public int handle, buildIndex = -1; public bool loaded; }
+        internal class SceneInfo { public string name; public int handle; public bool loaded; }
 
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Component> behaviours = new List<Component>();
@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-        static readonly List<string> sceneOrder = new List<string>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> sceneLoads = new List<(string, LoadSceneMode, AsyncOperation)>();
         internal static readonly List<Scene> loadedScenes = new List<Scene>();
         static int suspend, sceneHandles = 1;
@@ -54,7 +53,6 @@ namespace UnityEngine
         /// <summary>Registers a scene: its builder creates the scene's objects as the scene file would.</summary>
         public static void RegisterScene(string name, Action build)
         {
-            if (!sceneOrder.Contains(name)) sceneOrder.Add(name);
             sceneBuilders[name] = build;
         }
         /// <summary>Builds a GameObject that is a prefab asset: never awake, not in any live scene; Instantiate makes live copies.</summary>
@@ -78,7 +76,7 @@ namespace UnityEngine
         {
             foreach (var load in sceneLoads.ToArray())
             {
-                if (load.op != null && !load.op.allowSceneActivation) { load.op.progress = 0.9f; continue; }
+                if (load.op != null && !load.op.allowSceneActivation) continue;
                 sceneLoads.Remove(load);
                 LoadNow(load.name, load.mode);
                 load.op?.SetDone();
@@ -97,7 +95,6 @@ namespace UnityEngine
                 loadedScenes.Clear();
             }
             var scene = NewScene(name);
-            scene.info.buildIndex = sceneOrder.IndexOf(name);
             loadedScenes.Add(scene);
             if (mode == LoadSceneMode.Single) activeScene = scene;
             var keep = buildingScene; buildingScene = scene;
@@ -484,10 +481,9 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress { get; internal set; }
         public bool allowSceneActivation = true;
         public event Action<AsyncOperation> completed;
         /// <summary>Marks the operation finished (used by the stand-in's loaders).</summary>
-        public void SetDone() { isDone = true; progress = 1f; completed?.Invoke(this); }
+        public void SetDone() { isDone = true; completed?.Invoke(this); }
     }
 }

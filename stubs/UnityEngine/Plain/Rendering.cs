@@ -78,14 +78,12 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        byte[] data;
         public TextureFormat format { get; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             w = width; h = height; format = textureFormat;
-            data = new byte[Math.Max(0, RawSize())];
         }
 
         int RawSize()
@@ -109,7 +107,6 @@ namespace UnityEngine
         {
             int need = RawSize();
             if (need >= 0 && bytes.Length < need) throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
-            data = (byte[])bytes.Clone();
         }
         public void LoadRawTextureData(IntPtr ptr, int size)
         {
