@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -10,7 +9,6 @@ using Qualalin.AssetBundles;
 using Qualalin.Game;
 using Qualalin.Lib;
 using Qualalin.Switch;
-using Qualalin.Util;
 
 namespace Qualalin.Tests.Screens1
 {
@@ -23,8 +21,6 @@ namespace Qualalin.Tests.Screens1
     /// </summary>
     public static class ScreenWorld
     {
-        static readonly byte[] MasterData = Encoding.ASCII.GetBytes("masterdata: AssetBundleManifest (no bundles)\n");
-
         public static Process Proc { get; private set; }
         public static QualalinGame QGame { get { return QualalinGame.Instance; } }
         /// <summary>Everything the game logged since Boot.</summary>
@@ -35,10 +31,7 @@ namespace Qualalin.Tests.Screens1
         {
             UnityEngine.Debug.output = Log = new StringWriter();
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) Log.WriteLine(stack); };
-            string path = Application.streamingAssetsPath + AssetBundleManager.BUNDLE_PATH + "masterdata";
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, MasterData);
-            UnityHost.RegisterAssetBundle("masterdata", MasterData, UnityHost.NewAssetBundleManifest(new Dictionary<string, string[]>()));
+            Qualalin.Start.Scenes.ShipMasterData();
 
             Make<QualalinGame>("QualalinGame", g =>
             {
@@ -52,29 +45,14 @@ namespace Qualalin.Tests.Screens1
                 Set(g.lucy, "backText", Node<Text>("BackText", g.lucy));
             });
             Joycon.ValidName = ""; Joycon.enabled = false;
-            Make<QualalinLib>("QualalinLib", lib =>
+            // The library, overlays and dialogs as the ManagerScene builds them: they wake once all are wired.
+            UnityHost.RegisterScene("ScreenWorldManagers", () =>
             {
-                Fill(lib.gameObject.AddComponent<AddCont>());
-                lib.adxcs = Node("Adxcs", lib, typeof(Adxcs)).GetComponent<Adxcs>();
-                lib.adxcs.atomSource = new List<CriAtomSource>();
-                foreach (var source in Enum.GetNames(typeof(AdxcsPlayer.SourceType)))
-                    lib.adxcs.atomSource.Add(Node(source, lib.adxcs, typeof(CriAtomSource)).GetComponent<CriAtomSource>());
-                lib.crifs = Node("Crifs", lib, typeof(Crifs)).GetComponent<Crifs>();
-                lib.mwsfd = Node("Mwsfd", lib, typeof(Mwsfd)).GetComponent<Mwsfd>();
-                lib.npMain = Node("NpMain", lib, typeof(NpMain)).GetComponent<NpMain>();
+                Qualalin.Start.Scenes.Library();
+                Qualalin.Start.Scenes.Overlays();
+                Qualalin.Start.Scenes.Dialogs<DialogBase>();
             });
-            Make<Fade>("Fade", f => Set(f, "fadeImg", Node("FadeImage", f, typeof(FadeAlphaImage)).GetComponent<FadeAlphaImage>()), typeof(Canvas));
-            Make<TouchRejecter>("TouchRejecter", t =>
-            {
-                Set(t, "transPanel", Node("TransPanel", t, typeof(Image)).GetComponent<Image>());
-                Set(t, "transPanelWWW", Node("TransPanelWWW", t, typeof(Image)).GetComponent<Image>());
-            }, typeof(Canvas));
-            Make<ExitConfirmManager>("ExitConfirmManager", e => Set(e, "exitDialogBg", Node("ExitDialogBg", e, typeof(Image))));
-            Make<CmnDialog>("CmnDialog", d =>
-            {
-                d.canvasObjs = new[] { Node("Overlay", d, typeof(Canvas)), Node("Camera", d, typeof(Canvas)) };
-                d.dialogObj = DialogPrefab();
-            });
+            UnityHost.LoadNow("ScreenWorldManagers", UnityEngine.SceneManagement.LoadSceneMode.Additive);
             Make<AssetBundleManager>("AssetBundleManager", null);
 
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
@@ -218,6 +196,5 @@ namespace Qualalin.Tests.Screens1
             return text;
         }
 
-        static GameObject DialogPrefab() { return Qualalin.Start.Scenes.DialogPrefab<DialogBase>(); }
     }
 }
