@@ -65,16 +65,9 @@ namespace Qualalin.Tests.Adv2
             w.Game.appGameData.scInf = Child<AppGameDataScInf>(w.Game.appGameData, "ScInf");
             Set(w.Game.appGameData.scInf, "datas", new List<AppGameDataScInf.Data>());
 
-            var fade = Make<Fade>("Fade", typeof(Canvas));
-            Set(fade, "fadeImg", Child<FadeAlphaImage>(fade, "FadeImage"));
-            var touchGo = Inactive("TouchRejecter", typeof(Canvas));
-            var touch = touchGo.AddComponent<TouchRejecter>();
-            Set(touch, "transPanel", Node("TransPanel", touchGo, typeof(Image)).GetComponent<Image>());
-            Set(touch, "transPanelWWW", Node("TransPanelWWW", touchGo, typeof(Image)).GetComponent<Image>());
-            touchGo.SetActive(true);
-            var exitGo = Inactive("ExitConfirmManager");
-            Set(exitGo.AddComponent<ExitConfirmManager>(), "exitDialogBg", Node("ExitDialogBg", exitGo, typeof(Image)));
-            exitGo.SetActive(true);
+            // Fade, TouchRejecter and ExitConfirmManager as the ManagerScene builds them: they wake once wired.
+            UnityHost.RegisterScene("ScenarioWorldOverlays", Scenes.Overlays);
+            UnityHost.LoadNow("ScenarioWorldOverlays", UnityEngine.SceneManagement.LoadSceneMode.Additive);
             w.CameraPlay = Make<CameraPlaySystem>("CameraPlaySystem");
             Make<SteamManagerQualalin>("SteamManagerQualalin");
             Scenes.ShipMasterData();
