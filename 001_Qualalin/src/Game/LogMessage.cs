@@ -82,25 +82,17 @@ namespace Qualalin.Game
 
         void OnLogMessage(string i_logText, string i_stackTrace, LogType i_type)
         {
-            string szLogMsg = "";
+            bool bEnable = false;
             switch( i_type )
             {
-                case LogType.Error:
-                    GetLogMsg( ref szLogMsg, logTypeError, i_logText, i_stackTrace, null );
-                    break;
-                case LogType.Assert:
-                    GetLogMsg( ref szLogMsg, logTypeAssert, i_logText, i_stackTrace, null );
-                    break;
-                case LogType.Warning:
-                    GetLogMsg( ref szLogMsg, logTypeWarning, i_logText, i_stackTrace, null );
-                    break;
-                case LogType.Log:
-                    GetLogMsg( ref szLogMsg, logTypeLog, i_logText, i_stackTrace, null );
-                    break;
-                case LogType.Exception:
-                    GetLogMsg( ref szLogMsg, logTypeException, i_logText, i_stackTrace, null );
-                    break;
+                case LogType.Error:     bEnable = logTypeError;     break;
+                case LogType.Assert:    bEnable = logTypeAssert;    break;
+                case LogType.Warning:   bEnable = logTypeWarning;   break;
+                case LogType.Log:       bEnable = logTypeLog;       break;
+                case LogType.Exception: bEnable = logTypeException; break;
             }
+            string szLogMsg = "";
+            GetLogMsg( ref szLogMsg, bEnable, i_logText, i_stackTrace, null );
             if( string.IsNullOrEmpty( szLogMsg ) )
             {
                 return;
