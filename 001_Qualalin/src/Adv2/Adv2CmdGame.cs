@@ -259,25 +259,26 @@ namespace Qualalin.Adv2 {
 			// 要素がなければ出る
 			if ( idx <= 0 ) { return ; }
 			
-			Array.Sort ( arry ) ;
+			Array.Sort ( arry , 0 , idx ) ;
+			Array.Reverse ( arry , 0 , idx ) ;
 			int		rnk = 0 ;
 			switch ( msg.argument[2] ) {
-			case "AdvGodr._1ST" : rnk = GetIndex ( 0 , idx , "1ST" ) ; break ;
-			case "AdvGodr._2ND" : rnk = GetIndex ( 1 , idx , "2ND" ) ; break ;
-			case "AdvGodr._3RD" : rnk = GetIndex ( 2 , idx , "3RD" ) ; break ;
-			case "AdvGodr._4TH" : rnk = GetIndex ( 3 , idx , "4TH" ) ; break ;
+			case "_1ST" : rnk = GetIndex ( 0 , idx , "1ST" ) ; break ;
+			case "_2ND" : rnk = GetIndex ( 1 , idx , "2ND" ) ; break ;
+			case "_3RD" : rnk = GetIndex ( 2 , idx , "3RD" ) ; break ;
+			case "_4TH" : rnk = GetIndex ( 3 , idx , "4TH" ) ; break ;
 			// LOW takes the last filled slot, idx - 1.
-			case "AdvGodr._LOW" : rnk = idx - 1 ; break ;		// は配列0からだから-1
+			case "_LOW" : rnk = idx - 1 ; break ;		// は配列0からだから-1
 			default : rnk = GetIndex ( 0 , idx , "1ST" ) ; break ;
 			}
-			if ( arry[rnk] % 100 - 99 == idx1 ) {
+			if ( 99 - arry[rnk] % 100 == idx1 ) {
 				engine.Command.NextLabel ( msg.argument[4] ) ;
 			}
 		}
 		
 		int GetIndex ( int iMax , int iIdx , string szCmnt ) {
-			if ( iMax >= iIdx + 1 ) {
-				return ( iIdx ) ;		// Max内であれば計算してそのまま受け取る
+			if ( iIdx >= iMax + 1 ) {
+				return ( iMax ) ;		// Max内であれば計算してそのまま受け取る
 			}
 			else {
 				return ( 0 ) ;			// Max外であれば0を返す
