@@ -14,7 +14,7 @@ public class Adv2CmdGPERND:Adv2CmdBase{
 	public override void Run(){
 		int argc=msg.argument.Count;
 		int tmp;
-		int[] wr=new int[((argc-2)/2)];
+		int[] wr=new int[((argc-1)/2)];
 		int wrc=wr.Length;
 		int.TryParse( msg.argument[0] , out tmp );
 		for(int i=0;i<wrc;i++){
