@@ -76,7 +76,7 @@ public class Adv2CmdXLCYDRAW:Adv2CmdBase{
 				}break;
 			case Adv2Enum.Cmd.XLCYLOAD:
 				if(TryParseEnum<Game.Lucy.Type>(arg2[1],out eLcyType)){
-					GetLookDef( eLcyType , arg2[1] );
+					GetLookDef( eLcyType , arg2[2] );
 				}
 				break;
 			case Adv2Enum.Cmd.XLCYFIND:
