@@ -200,8 +200,9 @@ namespace Qualalin.Adv2
                                     // The tag runs to the next '>'. Only closing tags or tags with
                                     // '=' are treated as markup; other '<' text is typed as plain
                                     // characters.
-                                    int tagLen = (mess[c].IndexOf(">", tagStart + 1) + 1) - tagStart;
-                                    tag = mess[c].Substring(row, tagLen);
+                                    int tagEnd = mess[c].IndexOf(">", tagStart + 1);
+                                    int tagLen = (tagEnd + 1) - tagStart;
+                                    tag = tagEnd < 0 ? "" : mess[c].Substring(row, tagLen);
                                     if (tag.StartsWith("</"))
                                     {
                                         isTag = true;
