@@ -565,8 +565,10 @@ namespace Qualalin.Adv2 {
 					case ("GTRSID"):
 						// These commands run for real during look-ahead, so their side effects
 						// happen now and again when the line is reached.
+						var aheadCnt = msgCnt;
 						cmdLst[msgLst[msgCnt].function].Pre(msgLst[msgCnt]);
 						cmdLst[msgLst[msgCnt].function].Run();
+						if (aheadCnt == msgCnt) { msgCnt++; }
 						break;
 					case ("XIF"):
 						cmdLst[msgLst[msgCnt].function].Pre(msgLst[msgCnt]);
