@@ -49,8 +49,8 @@ namespace Qualalin.Adv2 {
 
             // When messages are skipped, the bars are placed at once with no tween and no wait.
             if (bMsgSkip) {
-                cinemaScreenTrans[0].anchoredPosition = new Vector2(cinemaScreenTrans[0].sizeDelta.x, -size);
-                cinemaScreenTrans[1].anchoredPosition = new Vector2(cinemaScreenTrans[1].sizeDelta.x, size);
+                cinemaScreenTrans[0].anchoredPosition = new Vector2(0, -size);
+                cinemaScreenTrans[1].anchoredPosition = new Vector2(0, size);
                 yield return null;
             } else {
                 cinemaScreenTrans[0].anchoredPosition = Vector2.zero;
