@@ -340,14 +340,18 @@ namespace Qualalin.Adv2
             }
             
             /// <summary>
-            /// tweencmd copies references, so entries end up shared with the source. The effect
-            /// loop only covers this list's current count and never adds or removes items, so it
-            /// throws when the source has fewer entries.
+            /// tweencmd entries are copied into new objects, so none are shared with the source.
+            /// The effect list is resized to the source's count before its entries are copied.
             /// </summary>
             public void ValueCopy(ScriptCmd cSrcCmd)
             {
                 tweencmd.Clear();
-                tweencmd.AddRange(cSrcCmd.tweencmd);
+                foreach (var cSrcTween in cSrcCmd.tweencmd)
+                {
+                    var cTween = new TweenCmd();
+                    cTween.ValueCopy(cSrcTween);
+                    tweencmd.Add(cTween);
+                }
 
                 for (int i = 0; i < LCY_LOG_MAX; i++)
                 {
@@ -358,7 +362,15 @@ namespace Qualalin.Adv2
                 sppcmd.ValueCopy(cSrcCmd.sppcmd);
                 bgmcmd.ValueCopy(cSrcCmd.bgmcmd);
                 esecmd.ValueCopy(cSrcCmd.esecmd);
-                var iMax = efflst.Count;
+                var iMax = cSrcCmd.efflst.Count;
+                if (efflst.Count > iMax)
+                {
+                    efflst.RemoveRange(iMax, efflst.Count - iMax);
+                }
+                while (efflst.Count < iMax)
+                {
+                    efflst.Add(new EffectInfo());
+                }
                 for (var i = 0; i < iMax; ++i)
                 {
                     efflst[i].ValueCopy(cSrcCmd.efflst[i]);
