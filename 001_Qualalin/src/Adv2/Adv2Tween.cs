@@ -262,7 +262,7 @@ namespace Qualalin.Adv2
         /// </summary>
         void _PlaySequence(int iIndex)
         {
-            GetSequence().OnComplete(() =>
+            seqLists[iIndex].OnComplete(() =>
             {
                 seqStats[iIndex] = false;
                 seqLists[iIndex] = null;
@@ -318,8 +318,8 @@ namespace Qualalin.Adv2
         }
         /// <summary>
         /// Complete(true) fires the callbacks, so the slot is cleared through _PlaySequence's
-        /// handler. A completed slot holds null, so completing all slots expects each one to still
-        /// hold a sequence.
+        /// handler. A completed slot holds null, so completing all slots skips any slot that does
+        /// not hold a sequence.
         /// </summary>
         public void Complete(int iIndex)
         {
@@ -328,7 +328,8 @@ namespace Qualalin.Adv2
             if (iIndex < 0)
             {
                 for (int i = 0; i < cnt; i++)
-                    seqLists[i].Complete(true);
+                    if (seqLists[i] != null)
+                        seqLists[i].Complete(true);
             }
             else
             {
