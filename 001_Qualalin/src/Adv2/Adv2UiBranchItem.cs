@@ -72,7 +72,7 @@ namespace Qualalin.Adv2
             {
                 if (this.boadRects[i].gameObject.activeSelf)
                 {
-                    return this.boadRects[0].DOAnchorPos(pos, duration, snapping);
+                    return this.boadRects[i].DOAnchorPos(pos, duration, snapping);
                 }
             }
             return null;
