@@ -40,9 +40,9 @@ namespace Qualalin.Adv2 {
         public virtual Adv2UiDigestWindow GetCurrentWindow(bool bNext = false) {
             int iSearchIndex = Qualalin.Game.QualalinGame.Instance.gbal.adv2.scriptEnv.dgstMsgIdxCnt - 1;//最大インデックスをサーチする事を前提
             int iCsrIdx = iSearchIndex;
-            // A count of 0 gives -1 here; the window index is clamped, but the cursor index keeps
-            // -1 and would fail on the list lookup.
-            if (iSearchIndex < 0) { iSearchIndex = 0; }//常時３が入っているので、XDGSTを書いていないと０が入ってしまう
+            // A count of 0 gives -1 here; the window index and the cursor index are both clamped
+            // to 0.
+            if (iSearchIndex < 0) { iSearchIndex = 0; iCsrIdx = 0; }//常時３が入っているので、XDGSTを書いていないと０が入ってしまう
             if (bNext == true) { iSearchIndex = 0; }
             SetCurrentWindow(iSearchIndex, iCsrIdx);
             return currentWindow;
