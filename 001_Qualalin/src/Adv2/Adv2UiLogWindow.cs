@@ -247,7 +247,7 @@ namespace Qualalin.Adv2
                     {
                         // Converted message lines are joined with newlines into a single text.
                         this.messTxt.text = string.Join("\n", Adv2CmdXMESS.ConvMessStr(cMsg.GetMess()));
-                        this.messTxt.color = this.fontColorMessageA;
+                        this.messTxt.color = this.mwndImg.color == this.activeColor ? this.fontColorMessageA : this.fontColorMessageNA;
 
                         string szName = Adv2CmdXMESS.ConvNameStr(cMsg.GetName());
                         switch (szName)
@@ -274,7 +274,7 @@ namespace Qualalin.Adv2
 
                         //	名前表示
                         this.nameTxt.text = szName;
-                        this.nameTxt.color = this.fontColorNameA;
+                        this.nameTxt.color = this.mwndImg.color == this.activeColor ? this.fontColorNameA : this.fontColorNameNA;
                         break;
                     }
 
@@ -285,11 +285,11 @@ namespace Qualalin.Adv2
                     {
                         //	分岐メッセージ
                         this.messTxt.text = "【" + Adv2CmdXMESS.ConvMessStr(cMsg.GetArgument(0)) + "】";
-                        this.messTxt.color = this.fontColorBranchA;
+                        this.messTxt.color = this.mwndImg.color == this.activeColor ? this.fontColorBranchA : this.fontColorBranchNA;
 
                         //	名前クリア
                         this.nameTxt.text = "";
-                        this.nameTxt.color = this.fontColorNameA;
+                        this.nameTxt.color = this.mwndImg.color == this.activeColor ? this.fontColorNameA : this.fontColorNameNA;
 
                         //	名前枠アイコン 非表示
                         this.nwndImg.gameObject.SetActive(false);
