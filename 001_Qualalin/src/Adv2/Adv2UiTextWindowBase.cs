@@ -119,6 +119,10 @@ namespace Qualalin.Adv2
                         this.cvsAlpha = Mathf.Lerp(0.0f, 1.0f, this.tmpTime / this.tgtTime);
                         if (this.tmpTime >= this.tgtTime) { this.On(); }
                     }
+                    else
+                    {
+                        this.On();
+                    }
                 }
                 else
                 {
@@ -138,8 +142,12 @@ namespace Qualalin.Adv2
                     if (this.tmpTime > 0.0f)
                     {
                         this.tmpTime -= Time.deltaTime;
-                        this.cvsAlpha = Mathf.Lerp(0.0f, 1.0f, this.tmpTime / this.tgtTime);
                         if (this.tmpTime <= 0.0f) { this.Off(); }
+                        else { this.cvsAlpha = Mathf.Lerp(0.0f, 1.0f, this.tmpTime / this.tgtTime); }
+                    }
+                    else
+                    {
+                        this.Off();
                     }
                 }
                 else
