@@ -497,10 +497,10 @@ namespace Qualalin.Common
         public virtual void Select (bool bSelect = true)
         {
             if (null != this.nonactiveItem) {
-                this.nonactiveItem.gameObject.SetActive (!bSelect);
+                this.nonactiveItem.gameObject.SetActive (this.selectable && !bSelect);
             }
             if (null != this.activeItem) {
-                this.activeItem.gameObject.SetActive (bSelect);
+                this.activeItem.gameObject.SetActive (this.selectable && bSelect);
             }
         }
     }
