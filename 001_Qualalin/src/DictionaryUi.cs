@@ -328,6 +328,10 @@ namespace Qualalin {
             {
                 selectWord = wordMax - 1;//一番最後に設定する
             }
+            else if (selectWord < 0 && wordMax > 0)
+            {
+                selectWord = 0;
+            }
             // Rows past wordMax are hidden, so wordTexts must hold as many rows as the largest
             // tab.
             for (int i = 0; i < iCnt; i++)
@@ -401,8 +405,9 @@ namespace Qualalin {
         /// <summary> 単語ボタンが押された時 </summary>
         public void OnClickWordText(int iIndex)
         {
-            // Clicking the word that is already selected does nothing, not even the sound.
-            if(iIndex == selectWord)
+            // Clicking the word that is already selected, or a row past the tab's words (an empty
+            // tab has none), does nothing, not even the sound.
+            if(iIndex == selectWord || iIndex >= wordMax)
             {
                 return;
             }
