@@ -742,7 +742,7 @@ namespace Qualalin.Game
                     break;
                 case 2:
                     if (SceneSkip == false)
-                        CameraPlay.Glitch(GetTime(args[1]));
+                        CameraPlay.Glitch2(GetTime(args[1]));
                     break;
                 default:
                     return false;
@@ -1094,7 +1094,7 @@ namespace Qualalin.Game
                             float time;
                             // This is only a numeric check. The value passed on is parsed again by
                             // GetTime, so skip and restore scaling still apply.
-                            if (float.TryParse(args[1], out time) == true)
+                            if (float.TryParse(args[1].TrimEnd(floattrim), out time) == true)
                             {
                                 CameraPlay.NightVision_ON(GetTime(args[1]));
                             }
@@ -1996,6 +1996,7 @@ namespace Qualalin.Game
 
             // This must be set before dispatch, because SetState reads it inside each handler.
             isadvcmd = bAdvCmd;
+            advidentifier = 0;
             switch (type)
             {
                 /*********************************
