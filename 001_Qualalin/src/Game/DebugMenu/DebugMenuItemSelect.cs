@@ -130,6 +130,7 @@ public class DebugMenuItemSelect : MonoBehaviour
     public void OnClickByte()
     {
         // With bitSelect 3 the mask is 8 (binary 00001000), and the click flips only that bit.
+        bitState = Convert.ToInt32(debugMenuItem.GetValue());
         int bit = 1 << bitSelect;
         if ((bitState & bit) == bit)
         {
