@@ -106,7 +106,8 @@ namespace Qualalin.Game.DebugMenu
                         // children.
                         if (tmp.Option?.expand ?? false)
                         {
-                            tmp.Item = Build(tmp.GetValue())?.Item;
+                            var page = Build(tmp.GetValue());
+                            if (page != null) tmp.Item = page.Item;
                         }
                         break;
 
@@ -132,6 +133,7 @@ namespace Qualalin.Game.DebugMenu
                                 for (int i = 0; i < count; i++)
                                 {
                                     var buff = Build(val[i]);
+                                    if (buff == null) continue;
                                     buff.SetCaption(i.ToString());
                                     // Primitive items are not tied back to the collection slot
                                     // they came from; other items keep the collection and their
@@ -156,6 +158,7 @@ namespace Qualalin.Game.DebugMenu
                                     foreach (var element in val)
                                     {
                                         var buff = Build(element.Value);
+                                        if (buff == null) continue;
                                         // Dictionary entries use the key's text as caption, so two
                                         // keys with the same ToString show the same caption.
                                         buff.SetCaption(element.Key.ToString());
@@ -184,6 +187,7 @@ namespace Qualalin.Game.DebugMenu
                                     foreach (var element in val)
                                     {
                                         var buff = Build(element);
+                                        if (buff == null) { num2++; continue; }
                                         buff.SetCaption(num2++.ToString());
                                         if (buff.GetType() != typeof(DebugMenuItemPrimitive))
                                         {
@@ -335,7 +339,7 @@ namespace Qualalin.Game.DebugMenu
                         else
                         {
                             Debug.LogError("[DebugMenu] : " + container.Item[num].Name + " " + container.Item[num].Caption + " : 対応するコントロールが見つかりません");
-                            container.Item[num].ControlName = SystemControlTable[container.Item[num].Type?.FullName];
+                            container.Item[num].ControlName = SystemControlTable[typeof(object).FullName];
                         }
 
                     }
