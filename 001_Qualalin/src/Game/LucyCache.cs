@@ -108,9 +108,12 @@ namespace Qualalin.Game
             for (int i = 0; i < iNum; ++i)
             {
                 cacheNameList.Remove(lRemoveName[i]);
+                int tmp;
+                if (SysUtility.IntTryParse<Type>(lRemoveName[i].Substring(0, 2), out tmp))
+                {
+                    cache[tmp].Remove(lRemoveName[i]);
+                }
             }
-
-            cache[(int)eType].Clear();
 
             Resources.UnloadUnusedAssets();
         }
