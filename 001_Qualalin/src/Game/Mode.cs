@@ -212,7 +212,8 @@ namespace Qualalin.Game
 			// destroyed and their bundle is released.
 			if ( IsSetActiveMgr( eMode ) )
 			{
-				obj.SetActive( false );
+				if ( obj != null )
+					obj.SetActive( false );
 				obj							= null;
 			}
 			else
@@ -413,7 +414,7 @@ namespace Qualalin.Game
 			if ( SingletonMonoBehaviour<Process>.Instance.stackList.Count > 0 )
 				eMode						= SingletonMonoBehaviour<Process>.Instance.stackList[SingletonMonoBehaviour<Process>.Instance.stackList.Count - 1];
 			else return Process.thisMode;
-			SingletonMonoBehaviour<Process>.Instance.stackList.Remove( eMode );
+			SingletonMonoBehaviour<Process>.Instance.stackList.RemoveAt( SingletonMonoBehaviour<Process>.Instance.stackList.Count - 1 );
 			return eMode;
 		}
 		
