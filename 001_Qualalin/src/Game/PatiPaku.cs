@@ -415,7 +415,7 @@ namespace Qualalin.Game {
                             this.rawimg.uvRect.width,
                             (float)this.dspHeight / (float)this.look.tex_h
                             );
-                        this.rawimg.material.SetFloat(this.SHADER_PROPERTY_UPPER_PART, (float)this.dspHeight / (float)this.tmpHeight);
+                        this.rawimg.material.SetFloat(this.SHADER_PROPERTY_UPPER_PART, (float)this.dspHeight / (float)this.look.tex_h);
                     }
                     // Recorded after the check so the next Setup compares against this look.
                     this.tmpHeight = this.look.tex_h;
