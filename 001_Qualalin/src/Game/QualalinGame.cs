@@ -190,6 +190,7 @@ namespace Qualalin.Game
         {	
 			lastRealPeriodTime = Time.realtimeSinceStartup;
 
+			basePlayTime = 0;
 			this.gbal.InitData();
             Adv2Engine.BacklogInit();
             if (!bSceneReplay) {
