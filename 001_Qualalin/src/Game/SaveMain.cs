@@ -162,7 +162,8 @@ namespace Qualalin.Game
                 while (SaveLoad.IsDialogOpen()) yield return null;
 
                 // 試みの前にダイアログ
-                yield return CmnDialog.CoShown(x => dialog_ing = x, eMsgCreating);
+                if (string.IsNullOrEmpty(dialog_ing))
+                    yield return CmnDialog.CoShown(x => dialog_ing = x, eMsgCreating);
 
                 // セーブ開始（ここからbusyでつらい　他の処理をブロックする必要がある…）
                 bRes = saveload.SaveNonDialog(abySaveData, abyNoteData, eSlotNo, 0);
@@ -258,8 +259,13 @@ namespace Qualalin.Game
             }
 
 
-            // MessageBoxが上がってなかったら
-            if (!SaveLoad.IsDialogOpen())
+            // MessageBoxが上がってたら閉じるまで待つ（結果は失敗扱い）
+            if (SaveLoad.IsDialogOpen())
+            {
+                while (SaveLoad.IsDialogOpen())
+                    yield return null;
+                bRes = false;
+            }
             {
                 while (waittime < dialogWaitTime)
                 {
@@ -382,7 +388,15 @@ namespace Qualalin.Game
             {
                 case SaveLoad.SlotNo.System:
                     {
-                        bool bRes = QualalinGame.Instance.penv.ReadByte(SaveLoad.systemDataBuff);
+                        bool bRes;
+                        try
+                        {
+                            bRes = QualalinGame.Instance.penv.ReadByte(SaveLoad.systemDataBuff);
+                        }
+                        catch (Exception)
+                        {
+                            bRes = false;
+                        }
                         return bRes;
                     }
                 case SaveLoad.SlotNo.Global:
