@@ -46,7 +46,9 @@ namespace Qualalin.Tests.SaveData
             read.ReadByte(block);
             Assert.Equal(new[] { "S_B@2@1", "S_A@1@0" }, read.lbl);
             br.Set("S_LONG_NAME_THAT_FILLS", 10, 10);
-            Assert.Empty(br.WriteByte(out _));
+            var cut = new Branchs(8, 32);
+            cut.ReadByte(br.WriteByte(out _));
+            Assert.Equal(new[] { "S_A@1@0", "S_B@2@1" }, cut.lbl);
         }
 
         [Fact]

@@ -249,9 +249,14 @@ namespace Qualalin.Game
 					// Labels are joined with commas, so a label that contains a comma splits into
 					// several entries when read back.
 					byte[]	bytes = Encoding.UTF8.GetBytes( string.Join( ",", lbl.ToArray() ) );
-					// When the joined labels are longer than bufmax, nothing is written and an
-					// empty array is returned and hashed.
+					// When the joined labels are longer than bufmax, only the leading whole labels
+					// that fit are written.
 					int		rem = bufmax - bytes.Length;
+					if ( rem < 0 ) {
+						int		cut = Array.LastIndexOf( bytes, (byte)',', bufmax );
+						Array.Resize( ref bytes, cut < 0 ? 0 : cut );
+						rem = bufmax - bytes.Length;
+					}
 					if ( rem >= 0 ) {
 						bw.Write( bytes );
 						byte[]	zero = new byte[rem];
