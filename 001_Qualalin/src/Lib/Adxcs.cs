@@ -511,7 +511,7 @@ namespace Qualalin.Lib {
 		/// <param name="szFileName"></param>
 		public void UnbindCpk(string szFileName) {
 			szFileName = szFileName.ToLower();
-			if(!szFileName.StartsWith("voi_") && !szFileName.StartsWith("sound"))
+			if(!bind.Exist(szFileName) && !szFileName.StartsWith("voi_") && !szFileName.StartsWith("sound"))
 				szFileName = "voi_" + szFileName;
 			CrifsBind.CrifsBindInfo info;
 			// An archive that is not bound is ignored.
