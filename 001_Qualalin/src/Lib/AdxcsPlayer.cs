@@ -437,7 +437,7 @@ namespace Qualalin.Lib {
             // For BGM and ESE, asking again for the cue already playing is ignored, so it is not
             // restarted or layered.
             if (this.srcType == SourceType.BGM || this.srcType == SourceType.ESE) {
-                if (szNewName == this.cuename_cur) {
+                if (szNewName == this.cuename_cur && this.playback_cur.GetStatus() != CriAtomExPlayback.Status.Removed) {
                     return false;
                 }
             }
