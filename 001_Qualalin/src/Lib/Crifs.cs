@@ -396,7 +396,7 @@ namespace Qualalin.Lib {
                 loadInfo[(int)eBindType].loadedName = szFileName;
                 loadInfo[(int)eBindType].loadedSize = 0;
                 texinfo.Clear();
-                // Every load, textures included, is capped at SCRIPTS_LOAD_MAX_SIZE (1 MiB).
+                // The third argument is the read unit size; it does not cap the file size.
                 CriFsLoadFileRequest request = CriFsUtility.LoadFile(this.bind.Binder[(int)eBindType], szFileName, SCRIPTS_LOAD_MAX_SIZE);
                 yield return request.WaitForDone(this);
                 if (request.error == null) {
