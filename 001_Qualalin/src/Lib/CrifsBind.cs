@@ -114,7 +114,7 @@ namespace Qualalin.Lib {
                 // binds rank above earlier ones.
                 CriFsBinder.SetPriority(request.bindId, this.bindPriority[iIndex]);
                 var _bi = new CrifsBindInfo();
-                _bi.cpkName = fname; // Unbind時のタグ名
+                _bi.cpkName = GetCpkName(fname); // Unbind時のタグ名
                 _bi.bindType = iIndex; // テクスチャか、シナリオか
                 _bi.bindId = request.bindId; // UnbindID格納
                 _bi.priority = this.bindPriority[iIndex];
