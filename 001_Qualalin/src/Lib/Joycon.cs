@@ -591,7 +591,7 @@ namespace Qualalin.Lib
 				// 取得できなかった場合、キー入力を判定する
 				if (fVal == 0)
 				{
-					if (iCtrlIdx == (int)CTRL.UP || iCtrlIdx == (int)CTRL.RIGHT || iCtrlIdx == (int)CTRL.LDOWN || iCtrlIdx == (int)CTRL.LRIGHT)
+					if (iCtrlIdx == (int)CTRL.UP || iCtrlIdx == (int)CTRL.RIGHT || iCtrlIdx == (int)CTRL.LDOWN || iCtrlIdx == (int)CTRL.LRIGHT || iCtrlIdx == (int)CTRL.RDOWN || iCtrlIdx == (int)CTRL.RRIGHT)
 					{
 						if (!UnityEngine.Input.GetKey(keycodes[iCtrlIdx]))
 						{
