@@ -152,7 +152,7 @@ namespace Qualalin.Lib
 			// 音量設定
 			controller.player.SetVolume(playVolume);
 
-			// On failure the callback is not called and the screen object is left active.
+			// On failure the callback is called at once and the screen object is hidden.
 			if(controller.player.SetFile(null, szFilePath, CriMana.Player.SetMode.New))
 			{
 				controller.Play();
@@ -167,8 +167,13 @@ namespace Qualalin.Lib
 			cancelBtn = 0;
 			this.playEndCallback = null;
 			isPlaying = false;
+			this.screenObj.SetActive(false);
 			this.screenObj = null;
 			controller = null;
+			if(playEndCallback != null)
+			{
+				playEndCallback();
+			}
 		}
 
 		public void Stop()
