@@ -55,7 +55,7 @@ namespace Qualalin.Tests.Platform
                 (KeyCode.LeftArrow, new[] { Joycon.JC_KEY_L, (uint)Joycon.Pow.LEFT, (uint)Joycon.JoyconKey.D.L, (uint)Joycon.JoyconLib.Button.LEFT, (uint)Joycon.Button.Code.DpadLeft, Joycon.BUTTON.LEFT }),
                 (KeyCode.RightArrow, new[] { Joycon.JC_KEY_R, (uint)Joycon.Pow.RIGHT, (uint)Joycon.JoyconKey.D.R, (uint)Joycon.JoyconLib.Button.RIGHT, (uint)Joycon.Button.Code.DpadRight, Joycon.BUTTON.RIGHT }),
                 (KeyCode.PageUp, new[] { Joycon.JC_LTRG, (uint)Joycon.JoyconKey.D.ZL, (uint)Joycon.JoyconLib.Button.LTRG, (uint)Joycon.Button.Code.L, Joycon.Flag.Up }),
-                (KeyCode.PageDown, new[] { Joycon.JC_RTRG, (uint)JoconHandle.ButtonBitNo.R, (uint)Joycon.JoyconKey.D.ZR, (uint)Joycon.JoyconLib.Button.RTRG, (uint)Joycon.Button.Code.ZL, Joycon.BUTTON.T_R, Joycon.Flag.Down }),
+                (KeyCode.PageDown, new[] { Joycon.JC_RTRG, (uint)JoconHandle.ButtonBitNo.R, (uint)Joycon.JoyconKey.D.ZR, (uint)Joycon.JoyconLib.Button.RTRG, (uint)Joycon.Button.Code.R, Joycon.BUTTON.T_R, Joycon.Flag.Down }),
                 (KeyCode.Home, new[] { Joycon.JC_PAD_U, (uint)Joycon.JoyconKey.D.North, (uint)Joycon.JoyconLib.Button.X }),
                 (KeyCode.End, new[] { Joycon.JC_PAD_L, (uint)Joycon.JoyconLib.Button.Y }),
                 (KeyCode.Tab, new[] { Joycon.JC_SELECT, (uint)Joycon.JoyconLib.Button.VIEW, (uint)Joycon.Pow.HOME }),

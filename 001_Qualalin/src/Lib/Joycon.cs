@@ -281,7 +281,7 @@ namespace Qualalin.Lib
 
 		public static class Button
 		{
-			public enum Code : uint { ButtonDown = JC_OK, ButtonR = JC_CANCEL, DpadUp = JC_KEY_U, DpadDown = JC_KEY_D, DpadLeft = JC_KEY_L, DpadRight = JC_KEY_R, L = JC_LTRG, ZL = JC_RTRG }
+			public enum Code : uint { ButtonDown = JC_OK, ButtonR = JC_CANCEL, DpadUp = JC_KEY_U, DpadDown = JC_KEY_D, DpadLeft = JC_KEY_L, DpadRight = JC_KEY_R, L = JC_LTRG, R = JC_RTRG }
 			public static void Polling()
 			{
 				// Lets ValidCheck pass while the exit dialog is open, only for the duration of

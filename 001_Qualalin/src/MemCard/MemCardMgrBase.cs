@@ -535,10 +535,10 @@ namespace Qualalin.MemCard
 				}
 				hit = true;
 			}
-			else if(Button.GetDirect(0, (uint)Qualalin.Lib.Joycon.Button.Code.ZL))
+			else if(Button.GetDirect(0, (uint)Qualalin.Lib.Joycon.Button.Code.R))
 			{
-				// ZL pages right, paired with L for left.
-				if(Button.GetSequence(0, (uint)Qualalin.Lib.Joycon.Button.Code.ZL))
+				// R pages right, paired with L for left.
+				if(Button.GetSequence(0, (uint)Qualalin.Lib.Joycon.Button.Code.R))
 				{
 					this.OnClickPageArrowR();
 				}
