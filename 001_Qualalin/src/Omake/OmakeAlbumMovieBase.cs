@@ -70,6 +70,7 @@ namespace Qualalin.Omake
       Joycon.enabled = false;
       TouchRejecter.Instance.Touch(false);
       Fade.Instance.BlackOn();
+      this.movieBackImageObj.SetActive(false);
       this.isPlaying = false;
 
     }
