@@ -207,6 +207,9 @@ namespace Qualalin.Omake {
 									item.enable.Add( false );
 								}
 							}
+							if ( item.enableMax >= 2 ) {
+								item.dataCnt = item.enable.Count;
+							}
 							break;
 					}
 					info.menuItemInfos.Add( item );
@@ -414,7 +417,7 @@ namespace Qualalin.Omake {
 		protected override bool DataSelectOk () {
 			if ( OmkChrMgr.MenuItemType.Voice == menuItems[selectMenu].menuItemType ) {
 				int		vcItemNo = pageInfos[selectPage].menuItemInfos[2].cursorVal;
-				if ( true == havePageVois[selectPage].haves[vcItemNo].enable ) {
+				if ( 0 <= vcItemNo && true == havePageVois[selectPage].haves[vcItemNo].enable ) {
 					// Only the first data entry is used as the cue name.
 					string  cueName  = havePageVois[selectPage].haves[vcItemNo].datas[0];
 					SoundUtil.VoiPlay( cueName );
