@@ -45,13 +45,14 @@ namespace Qualalin.Omake {
 		protected override OmakeData.OmakeDataHave CheckHaveItem ( OmakeData.OmakeDataItem item ) {
 			OmakeData.OmakeDataHave have = new OmakeData.OmakeDataHave();
 			int				flagCnt;
-			// Any one matching flag unlocks the item. There is no break, so each further match
-			// appends the data again.
+			// Any one matching flag unlocks the item. The loop stops at the first match, so the
+			// data is appended once.
 			for ( int nItem = 0 ; nItem < ( flagCnt = item.flags.Count ) ; nItem++ ) {
 				int				SF = 0;
 				if ( true == UsrDef.EnumTryParse( "SF", item.flags[nItem], out SF ) && true == SingletonMonoBehaviour<QualalinGame>.Instance.penv.sysflag.Get( SF ) ) {
 					have.datas.AddRange( item.datas );
 					have.enable = true;
+					break;
 				}
 			}
 			return have;
