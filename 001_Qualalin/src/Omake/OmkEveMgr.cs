@@ -325,9 +325,9 @@ namespace Qualalin.Omake
 						}
 						else iItem = 0;
 
-						// Already means the index was clamped or wrapped to a new item; Over means
+						// Over means the index was clamped or wrapped to a new item; Already means
 						// the edge was hit and the selection stayed.
-						eRet = iItem == selectItem ? InputLimit.Over : InputLimit.Already;
+						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
 				case KEY_RIGHT:
@@ -348,7 +348,7 @@ namespace Qualalin.Omake
 						}
 						else iItem = iSelectItemMax;
 
-						eRet = iItem == selectItem ? InputLimit.Over : InputLimit.Already;
+						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
 				case KEY_UP:
@@ -359,7 +359,7 @@ namespace Qualalin.Omake
 						if (bOver) iItem = iSelectItemMax;
 						else iItem = 0;
 
-						eRet = iItem == selectItem ? InputLimit.Over : InputLimit.Already;
+						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
 				case KEY_DOWN:
@@ -369,7 +369,7 @@ namespace Qualalin.Omake
 						if (bOver) iItem = 0;
 						else iItem = iSelectItemMax;
 
-						eRet = iItem == selectItem ? InputLimit.Over : InputLimit.Already;
+						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
 			}
