@@ -45,7 +45,7 @@ namespace Qualalin.Option
                         scrollRect.verticalNormalizedPosition = fTo;
                     }
                 }
-                else if (iPos < (iMax - drawMax))
+                if (iPos < (iMax - drawMax))
                 {
                     // Above the visible window the target is measured from the bottom; with 10
                     // items and 4 visible, index 2 gives 4/6.
