@@ -115,6 +115,8 @@ namespace Qualalin.Test
                 Lib.AdxcsPlayer.SourceType.NSE:
 			case
 				Lib.AdxcsPlayer.SourceType.SSE:
+			case
+				Lib.AdxcsPlayer.SourceType.SVO:
 				selectSound = Game.UsrDef.GetEnums(enumKey)[itemIndex].Value;
 				selectName = Game.UsrDef.GetEnums(enumKey)[itemIndex].Key;
                 break;
