@@ -205,8 +205,9 @@ namespace Qualalin.Test {
             bgText.text += "年　：" + QualalinGame.Instance.languages.year.GetWord((int)QualalinGame.Instance.gbal.note.year) + "\n";
             bgText.text += "月　：" + QualalinGame.Instance.languages.month.GetWord((int)QualalinGame.Instance.gbal.note.month) + "\n";
             // For example, a background two values past BG_208_A0 shows szBgStr[2]. A background
-            // outside that range indexes out of bounds.
-            bgText.text += "場所：" + szBgStr[bgTmp - bgTmp2] + "\n";
+            // outside that range shows no place name.
+            int bgIdx = bgTmp - bgTmp2;
+            bgText.text += "場所：" + ((bgIdx >= 0 && bgIdx < szBgStr.Length) ? szBgStr[bgIdx] : "") + "\n";
             if(found) {
                 string szTmp = "";
                 foreach(AppGameDataTalkTbl.TalkChr chr in QualalinGame.Instance.gbal.param.talkinfo.cids)
