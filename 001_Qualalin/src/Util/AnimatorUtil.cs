@@ -21,6 +21,7 @@ namespace Qualalin.Util
 		public void Deactivate()
 		{
 			AnimationEnd();
+			isEnd = true;
 			gameObject.SafeDestroySelf();
 		}
 
