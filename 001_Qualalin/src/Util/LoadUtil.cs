@@ -21,9 +21,8 @@ namespace Qualalin.Util
 			string[] arrname = szBundleName.Split(DELIMITERS);
 			if (arrname.Length < 2)
 				return szBundleName;
-			// Replace removes every occurrence of that segment plus slash, not only the one before
-			// the leaf.
-			string resulstr = szBundleName.Replace(arrname[arrname.Length - 2] + "/", "");
+			// Only the segment just before the leaf is removed; other segments are kept as they are.
+			string resulstr = string.Join("/", arrname.Where((s, i) => i != arrname.Length - 2).ToArray());
 			return resulstr;
 		}
 
