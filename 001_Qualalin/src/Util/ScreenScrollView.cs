@@ -59,12 +59,12 @@ namespace Qualalin.Util
             // Without looping, stepping back from the first page to the last, or forward from the
             // last to the first, keeps the current page. The content is then left where it is and
             // false is returned.
-            if (!loopInfinity && prev==0 && index==numPages-1)
+            if (!loopInfinity && prev==0 && index==numPages-1 && offset < 0)
             {
                 pageIndex = 0;
                 bSpecialCase = true;
             }
-            else if (!loopInfinity && prev==numPages-1 && index == 0)
+            else if (!loopInfinity && prev==numPages-1 && index == 0 && offset > 0)
             {
                 pageIndex = numPages - 1;
                 bSpecialCase = true;
