@@ -58,8 +58,8 @@ namespace Qualalin.Util
         public static void ObjInitParameter(GameObject initObj, UnityEngine.Object originalObj = null)
         {
             var rt_o = initObj.gameObject.GetComponent<RectTransform>();
-            var rt_s = ((GameObject)originalObj).gameObject.GetComponent<RectTransform>();
-            if (rt_o != null)
+            var rt_s = (originalObj != null) ? ((GameObject)originalObj).gameObject.GetComponent<RectTransform>() : null;
+            if (rt_o != null && rt_s != null)
             {
                 rt_s.anchoredPosition = rt_s.anchoredPosition;
             }
