@@ -66,7 +66,7 @@ namespace Qualalin.Adv2
 				yield return Fade.Instance.CoBlackOut(0.5f);
 				// Destroy the instance before unloading the bundle it came from.
 				advchapintro.DestorySelf();
-				LoadUtil.Unload(assetbundlepath);
+				LoadUtil.Unload("data/advchapintro.unity3d");
 				yield return null;	
 			}
 		}
