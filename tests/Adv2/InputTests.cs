@@ -121,5 +121,27 @@ namespace Qualalin.Tests.Adv2
             Assert.Equal(MainMenu.UiType.OmkEve, w.Menu.uiType);
             Assert.Equal("SSE_006", w.Playing(AdxcsPlayer.SourceType.SSE));
         }
+
+        [Fact]
+        public void ALessThanSignWithNoClosingMarkIsTypedAsText()
+        {
+            var w = Start(Mess(0, "A", "a<b"), Cmd("XWAI"), Cmd("XEOS"));
+            Assert.True(UnityHost.RunUntil(() => w.MessText == "a<b" && w.Engine.Input.GetState() == Adv2Input.State.CmdWait, 600), w.MessText + w.Log);
+            Assert.True(w.Log.Length == 0, w.Log.ToString());
+        }
+
+        [Fact]
+        public void NarrationLineFadesTheNameWindowOutAndThenRunsItsOffCallback()
+        {
+            var w = Start(Mess(0, "A", "一"), Cmd("XWAI"), Mess(1, "ト書き", "二"), Cmd("XWAI"), Cmd("XEOS"));
+            Assert.True(Waiting(w));
+            UnityHost.RunFrames(15);
+            Assert.Equal("A", w.NameText);
+            Press(KeyCode.Return);
+            Assert.True(UnityHost.RunUntil(() => w.MessText == "二", 60));
+            UnityHost.RunFrames(15);
+            Assert.Equal((0f, "ト書き"), (w.Window.NameWindow.GetComponent<CanvasGroup>().alpha, w.NameText));
+            Assert.True(w.Log.Length == 0, w.Log.ToString());
+        }
     }
 }

@@ -150,5 +150,20 @@ namespace Qualalin.Tests.Adv2
             Assert.Equal(("MSTD", "SEL"), (w.Game.gbal.adv2.scriptInf.function, w.Game.gbal.adv2.scriptInf.value));
             Assert.True(w.Log.Length == 0, w.Log.ToString());
         }
+
+        // The look-ahead runs inside a frame, so the run goes on a worker: a frozen look-ahead fails the wait
+        // instead of holding the test run.
+        [Fact]
+        public void AJumpNotTakenBetweenTwoMessagesDoesNotFreezeTheLookAhead()
+        {
+            var w = Build().Rows("SC", "SC_R01").Rows("GF", new[] { "GF_A" }.Concat(Marks).ToArray());
+            WriteScripts(("SC_R01", Script(Mess(0, "A", "一"), Cmd("GSG", "GF_A", "L1"), Cmd("FSG", "GF_M1"),
+                Mess(1, "A", "二"), Cmd("XWAI"), "*L1", Cmd("XEOS"))));
+            w.Play("SC_R01");
+            var run = System.Threading.Tasks.Task.Run(() => UnityHost.RunUntil(() => w.MessText == "二" && w.Engine.Input.GetState() == Adv2Input.State.CmdWait, 600));
+            Assert.True(run.Wait(20000) && run.Result, w.MessText + w.Log);
+            Assert.True(Flag(w, "GF_M1"));
+            Assert.True(w.Log.Length == 0, w.Log.ToString());
+        }
 }
 }

@@ -245,5 +245,18 @@ namespace Qualalin.Tests.Platform
             movie.Play("op", Joycon.JC_CANCEL, () => ends++, new GameObject("NoController"));
             Assert.Equal(5, ends);
         }
+
+        [Fact]
+        public void ABgmThatEndedOnItsOwnPlaysAgainWhenAskedForAgain()
+        {
+            Sounds();
+            StartWorld();
+            QGame.gamedata.bgm.Add(new UsrDef.Enums("BGM_000", 0));
+
+            Assert.True(SoundUtil.Bgm.Play("BGM_000"));
+            Assert.True(Until(() => !SoundUtil.Bgm.IsPlaying(), 600));
+            Assert.True(SoundUtil.Bgm.Play("BGM_000"));
+            Assert.True(SoundUtil.Bgm.IsPlaying());
+        }
     }
 }

@@ -163,5 +163,49 @@ namespace Qualalin.Tests.SaveData
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveGlobalBroken), shown);
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveGlobalCreateOk), shown);
         }
+
+        [Fact]
+        public void SystemFileCutAfterItsSaltAndIvIsReportedBrokenAndRecreated()
+        {
+            var game = Rig.Boot();
+            var sm = game.saveMain;
+            Rig.Run(sm.CoStartup());
+
+            // decrypts to an all-zero buffer, whose header counts are not valid
+            File.WriteAllBytes(File0, File.ReadAllBytes(File0)[..32]);
+            var shown = new HashSet<string>();
+            int n = 0;
+            Rig.Run(sm.CoStartup(), () =>
+            {
+                var open = Rig.Dialogs();
+                shown.UnionWith(open);
+                if (open.Count > 0 && ++n % 2 == 0) Input.HostPressKey(KeyCode.Return);
+            });
+            Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemBroken), shown);
+            Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemCreateOk), shown);
+            Assert.True(new FileInfo(File0).Length > 32);
+        }
+
+        [Fact]
+        public void BranchesPastTheRecordSizeKeepTheSystemSaveLoadable()
+        {
+            var game = Rig.Boot();
+            var sm = game.saveMain;
+            Rig.Run(sm.CoStartup());
+            var penv = game.penv;
+            penv.scripts.Set(12);
+            penv.options.BgmVolume = 0.3f;
+            // about 48 KB of labels, past the 32 KB branch record
+            for (int i = 0; i < 3000; i++) penv.branchs.Set("S_CT01_0", i, 1);
+            Rig.Run(sm.CoSaveSystemData());
+
+            penv.scripts.InitData(); penv.branchs.InitData(); penv.options.InitData();
+            int n = 0;
+            Rig.Run(sm.CoLoadSystemData(), () => { if (Rig.Dialogs().Count > 0 && ++n % 2 == 0) Input.HostPressKey(KeyCode.Return); });
+            Assert.True(penv.scripts.Get(12));
+            Assert.Equal(0.3f, penv.options.BgmVolume);
+            Assert.True(penv.branchs.Get("S_CT01_0", 0, 1));
+            Assert.False(penv.branchs.Get("S_CT01_0", 2999, 1));
+        }
     }
 }

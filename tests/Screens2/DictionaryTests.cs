@@ -121,5 +121,27 @@ namespace Qualalin.Tests.Screens2
             Press(KeyCode.Escape);
             Assert.True(Until(() => closed), Log.ToString());
         }
+
+        [Fact]
+        public void AfterAnEmptyTabTheNextTabSelectsItsFirstWordAndTakesKeys()
+        {
+            World(m => Set(m, "dictionaryUi", ui = Ui(m)));
+            Rows();
+            Get<List<AppGameDataDictTabData.Data>>(QGame.appGameData.dictTabData, "jpDatas")[1].dataIdxs.Clear();
+            Target(Process.Mode.Title);
+            var mgr = Template<DictionaryMgr>(Process.Mode.Dictionary);
+            Set(mgr, "nextMode", Process.Mode.Title);
+            Proc.Transit(Process.Mode.Dictionary);
+            Assert.True(Until(() => Get<bool>(ui, "started")), Log.ToString());
+
+            Press(KeyCode.PageDown);
+            Assert.Equal((1, null), (TabOn, Word(0)));
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.PageDown);
+            Press(KeyCode.DownArrow);
+            Assert.Equal((2, "Delta"), (TabOn, Shown));
+            Press(KeyCode.Escape);
+            Assert.True(Until(() => Process.thisMode == Process.Mode.Title), Log.ToString());
+        }
     }
 }

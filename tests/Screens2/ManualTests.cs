@@ -99,5 +99,34 @@ namespace Qualalin.Tests.Screens2
             Assert.False(manual.gameObject.activeSelf);
             Assert.Equal(0f, manual.GetComponent<CanvasGroup>().alpha);
         }
+
+        [Fact]
+        public void ATwoPageManualWithoutLoopingTurnsBetweenItsPagesButNotPastItsEnds()
+        {
+            ScreenPageScroll manual = null;
+            ScreenScrollView view = null;
+            World(m =>
+            {
+                var go = Node("Manual", m);
+                go.SetActive(false);
+                manual = go.AddComponent<ScreenPageScroll>();
+                Set(manual, "leftArrowAnim", Arrow(manual, "Left"));
+                Set(manual, "rightArrowAnim", Arrow(manual, "Right"));
+                view = Node<ScreenScrollView>("View", m);
+                var content = Node("Content", view, typeof(RectTransform), typeof(ScreenScrollContents));
+                view.content = (RectTransform)content.transform;
+                var list = content.GetComponent<ScreenScrollContents>().listContents = new List<GameObject>();
+                for (int i = 0; i < 2; i++) list.Add(Node("Panel" + i, content, typeof(Image)));
+            });
+            view.Setup(manual, 2, 0, 1920f, 0f, false);
+            int Page() => Get<int>(view, "pageIndex");
+
+            Assert.False(view.PrevPage());
+            Assert.True(view.NextPage());
+            Assert.Equal(1, Page());
+            Assert.False(view.NextPage());
+            Assert.True(view.PrevPage());
+            Assert.Equal(0, Page());
+        }
     }
 }

@@ -328,5 +328,42 @@ namespace Qualalin.Tests.Screens2
             Press(KeyCode.Escape);
             Assert.True(Until(() => Process.thisMode == Process.Mode.Title), Log.ToString());
         }
+
+        [Fact]
+        public void CharacterViewerVoiceRowSkipsClosedVoicesAndIgnoresOkWhenNoneIsOpen()
+        {
+            World();
+            Rows("SF", "SF_V1", "SF_V2", "SF_V3");
+            Rows("VID", "VID_KON");
+            QGame.penv.spbodys.Set(0);
+            QGame.penv.sysflag.Set(0);
+            QGame.penv.sysflag.Set(2);
+            OmakeData.OmakeDataItem Outfit(string t, int ofs, params string[] looks) { var it = It(t, looks); it.ofs = ofs; it.max = 1; return it; }
+            OmakeData.OmakeDataPage Page(params OmakeData.OmakeDataItem[] items) { return new OmakeData.OmakeDataPage { items = new List<OmakeData.OmakeDataItem>(items) }; }
+            var tpl = Screen<OmkChrMgr>(Process.Mode.OmkChr, 0, new[] { Outfit("Uniform", 0, "SP_KON_A") }, new[] { Outfit("Casual", 0, "SP_KON_B") });
+            var vois = Node<OmakeData>("VoiceData", tpl);
+            vois.pages = new List<OmakeData.OmakeDataPage> {
+                Page(It("V1", new[] { "KON_0001" }, "SF_V1"), It("V2", new[] { "KON_0002" }, "SF_V2"), It("V3", new[] { "KON_0003" }, "SF_V3")),
+                Page(It("V4", new[] { "KON_0004" }, "SF_V2")) };
+            Set(tpl, "dataVois", vois);
+            Set(tpl, "menuItems", new List<OmkChrMenuItem> { MenuItem(tpl, OmkChrMgr.MenuItemType.Cloth), MenuItem(tpl, OmkChrMgr.MenuItemType.Looks), MenuItem(tpl, OmkChrMgr.MenuItemType.Voice) });
+            var mgr = Open<OmkChrMgr>(Process.Mode.OmkChr);
+            Assert.True(Until(() => !mgr.IsDuring()));
+
+            // Two open voices: right on the voice row passes the closed one and OK plays the next open voice.
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Assert.Equal("KON_0003", QualalinLib.Instance.adxcs.VOI.CueNameReauest);
+
+            // A page with no open voice: OK on the voice row plays nothing and the screen still answers.
+            Press(KeyCode.PageDown);
+            Assert.True(Until(() => !mgr.IsDuring()));
+            Press(KeyCode.Return);
+            Assert.Equal("KON_0003", QualalinLib.Instance.adxcs.VOI.CueNameReauest);
+            Press(KeyCode.Escape);
+            Assert.True(Until(() => Process.thisMode == Process.Mode.Title), Log.ToString());
+        }
     }
 }
