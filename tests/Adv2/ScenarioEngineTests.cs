@@ -69,7 +69,7 @@ namespace Qualalin.Tests.Adv2
             + "XTWEEN_WAIT XTWEEN_SET_APOS XTWEEN_SET_RGBA XEOB XEOE XCAMERAPLAY_BEG XCAMERAPLAY_WAI XSPD_STT XSPD_END XCERA "
             + "XNCPT XCTAK XHEND XHCMP GMAINID GTALKID GPRGRS GTALKCNT XSLASH XCHAPINTRO";
 
-        /// <summary>Issue 8: the engine's registry (Adv2Command over Adv2CommandBase) holds each command under its
+        /// <summary>The engine's registry (Adv2Command over Adv2CommandBase) holds each command under its
         /// script name, as an instance of the class named after it, wired to the engine.</summary>
         [Fact]
         public void RegistryHoldsEveryCommandUnderItsScriptName()

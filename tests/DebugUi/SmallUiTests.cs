@@ -324,7 +324,7 @@ namespace Qualalin.Tests.DebugUi
             Assert.Equal(Flick.Direction.Non, flick.GetDirection());
         }
 
-        // Issue 3: the in-game menu's alert slides by DOTween and moves on only when its tween completes.
+        // The in-game menu's alert slides by DOTween and moves on only when its tween completes.
         [Fact]
         public void AutoSaveAlertSlidesOutAndBackThenCallsBack()
         {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Qualalin.Tests.SaveData
 {
-    /// <summary>The manager-scene objects the save, option and data jobs reach, wired as the scene wires them.</summary>
+    /// <summary>The manager-scene objects the save, option and data tests reach, wired as the scene wires them.</summary>
     static class Rig
     {
         public static StringWriter Log;
