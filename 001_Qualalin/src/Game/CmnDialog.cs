@@ -135,10 +135,10 @@ namespace Qualalin.Game
         }
 
         /// <summary>
-        /// Despite its name, this generates a random 12-character name and retries until it is
-        /// unique in objNameLst, then registers it.
+        /// Generates a random 12-character name, retrying until it is unique in objNameLst, then
+        /// registers it.
         /// </summary>
-        static string IncreaseCount()
+        static string RegisterNewName()
         {
             string name = "";
 
@@ -234,7 +234,7 @@ namespace Qualalin.Game
 
             // The name is registered and reported to the caller before activation, so the caller
             // can Close or query it at once.
-            newDialogObj.name = IncreaseCount();
+            newDialogObj.name = RegisterNewName();
             action( newDialogObj.name );
 
             newDialogObj.SetActive(true);
@@ -314,7 +314,7 @@ namespace Qualalin.Game
                 }
             }
             
-            newDialogObj.name = IncreaseCount();
+            newDialogObj.name = RegisterNewName();
             action( newDialogObj.name );
 
             newDialogObj.SetActive(true);
