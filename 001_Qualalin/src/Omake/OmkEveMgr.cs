@@ -13,7 +13,7 @@ namespace Qualalin.Omake
 	public class OmkEveMgr : OmakeEventMgrBase
 	{
 		/// <summary>
-		/// Rows visible at once; it is both the UP/DOWN jump size and the threshold for scrolling
+		/// Rows visible at once; it is both the LEFT/RIGHT jump size and the threshold for scrolling
 		/// the list.
 		/// </summary>
 		const int LIST_DISP_MAX = 9;
@@ -31,10 +31,10 @@ namespace Qualalin.Omake
 		const uint KEY_CANSEL = 2;
 		const uint KEY_L = 64;
 		const uint KEY_R = 128;
-		const uint KEY_UP = 4096;
-		const uint KEY_LEFT = 8192;
-		const uint KEY_DOWN = 16384;
-		const uint KEY_RIGHT = 32768;
+		const uint KEY_LEFT = 4096;
+		const uint KEY_UP = 8192;
+		const uint KEY_RIGHT = 16384;
+		const uint KEY_DOWN = 32768;
 
 		[SerializeField, Header("Taro")] ArrowAnim leftArrowAnim;
 		[SerializeField] ArrowAnim rightArrowAnim;
@@ -303,7 +303,7 @@ namespace Qualalin.Omake
 
 			switch (uiKey)
 			{
-				case KEY_LEFT:
+				case KEY_UP:
 					iItem -= ITEM_LIST_WIDTH;
 					if (iItem < 0)
 					{
@@ -330,7 +330,7 @@ namespace Qualalin.Omake
 						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
-				case KEY_RIGHT:
+				case KEY_DOWN:
 					iItem += ITEM_LIST_WIDTH;
 					if (iItem > iSelectItemMax)
 					{
@@ -351,8 +351,8 @@ namespace Qualalin.Omake
 						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
-				case KEY_UP:
-					// UP and DOWN move a whole screen of LIST_DISP_MAX rows.
+				case KEY_LEFT:
+					// LEFT and RIGHT move a whole screen of LIST_DISP_MAX rows.
 					iItem -= LIST_DISP_MAX;
 					if (iItem < 0)
 					{
@@ -362,7 +362,7 @@ namespace Qualalin.Omake
 						eRet = iItem == selectItem ? InputLimit.Already : InputLimit.Over;
 					}
 					break;
-				case KEY_DOWN:
+				case KEY_RIGHT:
 					iItem += LIST_DISP_MAX;
 					if (iItem > iSelectItemMax)
 					{
@@ -505,17 +505,17 @@ namespace Qualalin.Omake
 				DataSelectCansel();
 				bRet = true;
 			}
-			else if (Button.GetDirect(0, KEY_LEFT))
+			else if (Button.GetDirect(0, KEY_UP))
 			{
 				// GetSequence gates the repeat rate while held; the wrap attempt below happens
 				// only on a fresh press, so holding stops at the edge.
-				if (Button.GetSequence(0, KEY_LEFT))
+				if (Button.GetSequence(0, KEY_UP))
 				{
-					if (DataSelectKey(KEY_LEFT) == InputLimit.Already)
+					if (DataSelectKey(KEY_UP) == InputLimit.Already)
 					{
-						if (!Button.GetOldDirect(0, KEY_LEFT))
+						if (!Button.GetOldDirect(0, KEY_UP))
 						{
-							DataSelectKey(KEY_LEFT, true);
+							DataSelectKey(KEY_UP, true);
 							bMove = true;
 						}
 					}
@@ -526,15 +526,15 @@ namespace Qualalin.Omake
 				}
 				bRet = true;
 			}
-			else if (Button.GetDirect(0, KEY_RIGHT))
+			else if (Button.GetDirect(0, KEY_DOWN))
 			{
-				if (Button.GetSequence(0, KEY_RIGHT))
+				if (Button.GetSequence(0, KEY_DOWN))
 				{
-					if (DataSelectKey(KEY_RIGHT) == InputLimit.Already)
+					if (DataSelectKey(KEY_DOWN) == InputLimit.Already)
 					{
-						if (!Button.GetOldDirect(0, KEY_RIGHT))
+						if (!Button.GetOldDirect(0, KEY_DOWN))
 						{
-							DataSelectKey(KEY_RIGHT, true);
+							DataSelectKey(KEY_DOWN, true);
 							bMove = true;
 						}
 					}
