@@ -53,7 +53,7 @@ namespace Qualalin.Adv2
 					int iTALK;
 					// Character ID resolved with an index range of 57; an unresolved name falls
 					// through to the CHAP_ check and then to -1.
-					if(FormulaGetValueIndx("ID", aszArg[1], 57, out iTALK))
+					if(FormulaGetValueIndx("ID", aszArg[1], (int)PrjAssign.idCHR.IDMAX, out iTALK))
 					{
 						iResult = QualalinGame.Instance.gbal.param.GetStatusTalkCnt((PrjAssign.idCHR)(iTALK));
 						return(true);	//話した回数
@@ -69,7 +69,7 @@ namespace Qualalin.Adv2
 					if(Adv2Engine.IsOmake() == true)
 					{
 						int id;
-						if(FormulaGetValueIndx("SC", aszArg[1], 201, out id))
+						if(FormulaGetValueIndx("SC", aszArg[1], UsrDef.FILE_MAX_SCR, out id))
 						{
 							return SetFormulaValue((QualalinGame.Instance.penv.scripts.Get(id)) ? 1 : 0, out iResult);
 						}
@@ -85,7 +85,7 @@ namespace Qualalin.Adv2
 						int id;
 						// Argument is prefixed with "SF_EVTBL_" before lookup, so scripts pass
 						// only the suffix.
-						if(FormulaGetValueIndx("SF", "SF_EVTBL_" + aszArg[1], 430, out id))
+						if(FormulaGetValueIndx("SF", "SF_EVTBL_" + aszArg[1], UsrDef.FLAG_MAX_SYS, out id))
 						{
 							return SetFormulaValue((QualalinGame.Instance.penv.sysflag.Get(id)) ? 1 : 0, out iResult);
 						}

@@ -405,32 +405,32 @@ namespace Qualalin.Adv2 {
 				switch (aszEnum[0]) {
 					//iResult：1=True 0=False
 					case ("C_SC"):
-						bResult = FormulaGetValueIndx("SC", aszEnum[1], 201, out iNum);
+						bResult = FormulaGetValueIndx("SC", aszEnum[1], UsrDef.FILE_MAX_SCR, out iNum);
 						if (bResult) { iResult = (QualalinGame.Instance.gbal.scripts.Get(iNum)) ? 1 : 0; }
 						break;
 					case ("C_BLK"):
 						iResult = -1;////////////////////////////////////////////////// 未実装
 						break;
 					case ("C_GF"):
-						bResult = FormulaGetValueIndx("GF", aszEnum[1], 98, out iNum);
+						bResult = FormulaGetValueIndx("GF", aszEnum[1], UsrDef.FLAG_MAX_GLB, out iNum);
 						if (bResult) { iResult = (QualalinGame.Instance.gbal.gflag.Get(iNum)) ? 1 : 0; }
 						break;
 					case ("C_SF"):
-						bResult = FormulaGetValueIndx("SF", aszEnum[1], 430, out iNum);
+						bResult = FormulaGetValueIndx("SF", aszEnum[1], UsrDef.FLAG_MAX_SYS, out iNum);
 						if (bResult) { iResult = (QualalinGame.Instance.penv.sysflag.Get(iNum)) ? 1 : 0; }
 						break;
 					case ("C_GH"):
 						// C_GH ignores its argument and reads the current heroine instead.
-						bResult = FormulaGetValueIndx("ID", QualalinGame.Instance.gbal.note.heroine, 11, out iNum);
+						bResult = FormulaGetValueIndx("ID", QualalinGame.Instance.gbal.note.heroine, (int)PrjAssign.idCHR.MAX, out iNum);
 						if (bResult) { iResult = iNum; }
 						break;
 					case ("C_FEEL"):
 					case ("C_TRUST"):
-						bResult = FormulaGetValueIndx("ID", aszEnum[1], 11, out iNum);
+						bResult = FormulaGetValueIndx("ID", aszEnum[1], (int)PrjAssign.idCHR.MAX, out iNum);
 						if (bResult) { iResult = QualalinGame.Instance.gbal.note.trust[iNum]; }
 						break;
 					case ("C_CCTER"):
-						bResult = FormulaGetValueIndx("CC", aszEnum[1], 8, out iNum);
+						bResult = FormulaGetValueIndx("CC", aszEnum[1], UsrDef.FLAG_MAX_CCTER, out iNum);
 						if (bResult) { iResult = QualalinGame.Instance.gbal.ccter.Get(iNum); }
 						break;
 					default:
@@ -454,7 +454,7 @@ namespace Qualalin.Adv2 {
 						} else {
 							// ID_ names need at least six characters to be tried as IDs.
 							if (aszEnum[0].Length >= 6 && aszEnum[0].Substring(0, 3) == "ID_") {
-								bResult = FormulaGetValueIndx("ID", aszEnum[0], 57, out iNum);      //ID妖怪とヒロインで、MAX合計値で判定する
+								bResult = FormulaGetValueIndx("ID", aszEnum[0], (int)PrjAssign.idCHR.IDMAX, out iNum);      //ID妖怪とヒロインで、MAX合計値で判定する
 								if (bResult == true) { iResult = iNum; }
 							} else {
 								bResult = PrjFormulaGetValue(aszEnum, out iResult);

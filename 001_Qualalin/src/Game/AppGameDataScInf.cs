@@ -19,7 +19,7 @@ namespace Qualalin.Game
 			{
 				return 0;
 			}
-			if (iScrpt >= 201)
+			if (iScrpt >= UsrDef.FILE_MAX_SCR)
 			{
 				return 0;
 			}
@@ -32,7 +32,7 @@ namespace Qualalin.Game
 			{
 				return 0;
 			}
-			if (iScrpt >= 201)
+			if (iScrpt >= UsrDef.FILE_MAX_SCR)
 			{
 				return 0;
 			}
@@ -45,7 +45,7 @@ namespace Qualalin.Game
 			{
 				return 0;
 			}
-			if (iScrpt >= 201)
+			if (iScrpt >= UsrDef.FILE_MAX_SCR)
 			{
 				return 0;
 			}
@@ -58,7 +58,7 @@ namespace Qualalin.Game
 			{
 				return 0;
 			}
-			if (iScrpt >= 201)
+			if (iScrpt >= UsrDef.FILE_MAX_SCR)
 			{
 				return 0;
 			}
@@ -71,7 +71,7 @@ namespace Qualalin.Game
 			{
 				return 0;
 			}
-			if (iScrpt >= 201)
+			if (iScrpt >= UsrDef.FILE_MAX_SCR)
 			{
 				return 0;
 			}
@@ -84,7 +84,7 @@ namespace Qualalin.Game
 			{
 				return 0;
 			}
-			if (iScrpt >= 201)
+			if (iScrpt >= UsrDef.FILE_MAX_SCR)
 			{
 				return 0;
 			}

@@ -117,7 +117,7 @@ namespace Qualalin.Game
 			// Scenes numbered 201 and up, or below 0, are not set up as an adventure here. Only
 			// steps 8 and 10 of a chapter show the theme screen. Any other step leaves nextMode as
 			// Proceed, so the loop moves on to the next step.
-			if ((iScene >= 201) || (iScene < S_ADV_00))
+			if ((iScene >= UsrDef.FILE_MAX_SCR) || (iScene < S_ADV_00))
 			{		// 第一期アドベンチャーだった
 				if (idx == 8 || idx == 10) {
 					nextMode = Process.Mode.ThemaTT;
@@ -188,7 +188,7 @@ namespace Qualalin.Game
 					SingletonMonoBehaviour<QualalinGame>.Instance.penv.sysflag.Set(iWk);
 				}
 			}
-			else if ((iScene >= S_ADV_00) && (iScene < 201))
+			else if ((iScene >= S_ADV_00) && (iScene < UsrDef.FILE_MAX_SCR))
 			{
 				string sWk;
 				sWk = "SF_EVTBL_" + scrpt;

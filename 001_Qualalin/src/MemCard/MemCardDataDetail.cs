@@ -157,7 +157,7 @@ namespace Qualalin.MemCard
       {
         progText.text = mgr.LanguageGetWord("終章");
       }
-      else if (-1 < note.scrptIndex && note.scrptIndex < 201)
+      else if (-1 < note.scrptIndex && note.scrptIndex < UsrDef.FILE_MAX_SCR)
       {
         progText.text = SingletonMonoBehaviour<Qualalin.Game.QualalinGame>.Instance.languages.saveProg.GetWord(note.scrptIndex);
 
