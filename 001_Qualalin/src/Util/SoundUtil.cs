@@ -71,13 +71,12 @@ namespace Qualalin.Util
             if (szVid.StartsWith("VID_") != true)
             {
                 // A bare id such as "KON" becomes "VID_KON" before the enum lookup.
-                string tmpvid = "VID_" + szVid;
-                szVid = tmpvid;
+                szVid = "VID_" + szVid;
             }
             int vp;
             if (!UsrDef.EnumTryParse("VID", szVid, out vp)) return false;
             // Only values 0 to 56 pass, and the value then indexes ChrOutput and ChrVolume.
-            if (vp < 0 || 57 <= vp) return false;  //制定外の値
+            if (vp < 0 || Options.OP_CHR_MAX <= vp) return false;  //制定外の値
             if (QualalinGame.Instance.penv.options.ChrOutput[vp] == false) return false;  //出力設定されていない
             if (QualalinGame.Instance.penv.options.ChrVolume[vp] <= 0) return false;        //再生音量が0以下
 
