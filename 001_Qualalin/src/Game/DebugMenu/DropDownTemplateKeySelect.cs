@@ -131,10 +131,10 @@ namespace Qualalin.Game.DebugMenu
             float windowDif = scrollContent.transform.GetComponent<RectTransform>().anchoredPosition.y;
 
             //選択中アイテムの大きさ
-            Vector2 selectSize = scrollContent.transform.GetChild((int)selectValue).GetComponent<RectTransform>().sizeDelta;
+            Vector2 selectSize = scrollContent.transform.GetChild(selectValue).GetComponent<RectTransform>().sizeDelta;
 
             //位置ズレを計算する。
-            float adjust = Mathf.Abs(scrollContent.transform.GetComponent<RectTransform>().sizeDelta.y - scrollContent.transform.GetChild((int)selectValue).GetComponent<RectTransform>().anchoredPosition.y);
+            float adjust = Mathf.Abs(scrollContent.transform.GetComponent<RectTransform>().sizeDelta.y - scrollContent.transform.GetChild(selectValue).GetComponent<RectTransform>().anchoredPosition.y);
 
             float windowSizeY = windowDif + beforeSizeDelta.y;
             //選択項目が窓枠より大きかったら
