@@ -8,7 +8,7 @@ using Qualalin.Lib;
 using Qualalin.Util;
 using UnityEngine;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform

@@ -2,7 +2,7 @@ using Qualalin.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform

@@ -4,7 +4,7 @@ using Qualalin.Lib;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform

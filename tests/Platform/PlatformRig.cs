@@ -5,7 +5,7 @@ using System.Text;
 using Qualalin.Game;
 using Qualalin.Lib;
 using UnityEngine;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 
 namespace Qualalin.Tests.Platform
 {
@@ -15,7 +15,7 @@ namespace Qualalin.Tests.Platform
         /// <summary>ScreenWorld's boot.</summary>
         public static void StartWorld()
         {
-            Screens1.ScreenWorld.Boot();
+            TitleScreens.ScreenWorld.Boot();
         }
 
         /// <summary>Runs a routine as a coroutine of the library object until it ends.</summary>

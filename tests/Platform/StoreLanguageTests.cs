@@ -9,7 +9,7 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 using static Qualalin.Tests.Platform.PlatformRig;
 
 namespace Qualalin.Tests.Platform

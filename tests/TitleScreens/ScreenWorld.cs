@@ -10,7 +10,7 @@ using Qualalin.Game;
 using Qualalin.Lib;
 using Qualalin.Switch;
 
-namespace Qualalin.Tests.Screens1
+namespace Qualalin.Tests.TitleScreens
 {
     /// <summary>
     /// The objects the screen managers reach, wired as the ManagerScene and Main scenes wire them (plain, no art):

@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Qualalin.Common;
 using Qualalin.Game;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 
-namespace Qualalin.Tests.Screens2
+namespace Qualalin.Tests.MenuScreens
 {
     /// <summary>
     /// What the save/load, manual, dictionary, talk and extras screens reach beyond the shared screen world:
@@ -18,7 +18,7 @@ namespace Qualalin.Tests.Screens2
 
         public static void World(System.Action<MainMenu> wireMenu = null)
         {
-            Screens1.ScreenWorld.Boot();
+            TitleScreens.ScreenWorld.Boot();
             var langs = Node("Languages", QGame, typeof(Languages)).GetComponent<Languages>();
             foreach (var f in typeof(Languages).GetFields()) if (f.FieldType == typeof(Language))
                 f.SetValue(langs, Fill(Node(f.Name, langs, typeof(Language)).GetComponent<Language>()));

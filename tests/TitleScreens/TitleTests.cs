@@ -6,9 +6,9 @@ using Qualalin.Title;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 
-namespace Qualalin.Tests.Screens1
+namespace Qualalin.Tests.TitleScreens
 {
     public class TitleTests : HostTest
     {

@@ -5,9 +5,9 @@ using Qualalin.Init;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 
-namespace Qualalin.Tests.Screens1
+namespace Qualalin.Tests.TitleScreens
 {
     public class CiInitTests : HostTest
     {

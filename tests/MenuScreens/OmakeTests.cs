@@ -6,11 +6,11 @@ using Qualalin.Omake;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
-using static Qualalin.Tests.Screens2.Rig;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
+using static Qualalin.Tests.MenuScreens.Rig;
 using Enums = Qualalin.Game.UsrDef.Enums;
 
-namespace Qualalin.Tests.Screens2
+namespace Qualalin.Tests.MenuScreens
 {
     public class OmakeTests : HostTest
     {

@@ -4,10 +4,10 @@ using Qualalin.MemCard;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
-using static Qualalin.Tests.Screens2.Rig;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
+using static Qualalin.Tests.MenuScreens.Rig;
 
-namespace Qualalin.Tests.Screens2
+namespace Qualalin.Tests.MenuScreens
 {
     public class MemCardTests : HostTest
     {

@@ -7,9 +7,9 @@ using Qualalin.Lib;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Qualalin.Tests.Screens1.ScreenWorld;
+using static Qualalin.Tests.TitleScreens.ScreenWorld;
 
-namespace Qualalin.Tests.Screens1
+namespace Qualalin.Tests.TitleScreens
 {
     public class MainMenuTests : HostTest
     {
