@@ -151,6 +151,25 @@ namespace Qualalin.Tests.Adv2
             Assert.True(w.Log.Length == 0, w.Log.ToString());
         }
 
+        [Fact]
+        public void GodrJumpsOnlyWhenTheCharacterHoldsTheAskedTrustRank()
+        {
+            var w = Run(Script(
+                Cmd("XABL", "ID_A", "5"), Cmd("XABL", "ID_B", "8"), Cmd("XABL", "ID_C", "3"),
+                Cmd("GODR", "TYPE_ALL", "ID_A", "_2ND", "1", "L1"), Cmd("FSG", "GF_M1"),
+                "*L1", Cmd("GODR", "TYPE_ALL", "ID_C", "_LOW", "1", "L2"), Cmd("FSG", "GF_M2"),
+                "*L2", Cmd("GODR", "TYPE_ALL", "ID_B", "_2ND", "1", "L3"), Cmd("FSG", "GF_M3"),
+                "*L3", Cmd("XEOS")), w =>
+                {
+                    w.Rows("ID", "ID_A", "ID_B", "ID_C");
+                    w.Game.appGameData.statusCid = Child<AppGameDataStatusCid>(w.Game.appGameData, "StatusCid");
+                    Set(w.Game.appGameData.statusCid, "datas", new System.Collections.Generic.List<PrjAssign.idCHR> { 0, (PrjAssign.idCHR)1, (PrjAssign.idCHR)2 });
+                });
+
+            Assert.Equal(new[] { "GF_M3" }, Marks.Where(m => Flag(w, m)));
+            Assert.True(w.Log.Length == 0, w.Log.ToString());
+        }
+
         // The look-ahead runs inside a frame, so the run goes on a worker: a frozen look-ahead fails the wait
         // instead of holding the test run.
         [Fact]
