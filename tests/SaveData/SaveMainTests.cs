@@ -148,16 +148,23 @@ namespace Qualalin.Tests.SaveData
             Assert.True(QualalinGame.ReadBinaryData(SaveLoad.globalDataBuff, ref game.ndat));
         }
 
-        static void StartupReportsBothBrokenAndRecreated(SaveMain sm)
+        /// <summary>Runs the routine, answering each dialog with Return; gives the messages shown.</summary>
+        static HashSet<string> RunAnsweringDialogs(System.Collections.IEnumerator routine)
         {
             var shown = new HashSet<string>();
             int n = 0;
-            Rig.Run(sm.CoStartup(), () =>
+            Rig.Run(routine, () =>
             {
                 var open = Rig.Dialogs();
                 shown.UnionWith(open);
                 if (open.Count > 0 && ++n % 2 == 0) Input.HostPressKey(KeyCode.Return);
             });
+            return shown;
+        }
+
+        static void StartupReportsBothBrokenAndRecreated(SaveMain sm)
+        {
+            var shown = RunAnsweringDialogs(sm.CoStartup());
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemBroken), shown);
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemCreateOk), shown);
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveGlobalBroken), shown);
@@ -173,14 +180,7 @@ namespace Qualalin.Tests.SaveData
 
             // decrypts to an all-zero buffer, whose header counts are not valid
             File.WriteAllBytes(File0, File.ReadAllBytes(File0)[..32]);
-            var shown = new HashSet<string>();
-            int n = 0;
-            Rig.Run(sm.CoStartup(), () =>
-            {
-                var open = Rig.Dialogs();
-                shown.UnionWith(open);
-                if (open.Count > 0 && ++n % 2 == 0) Input.HostPressKey(KeyCode.Return);
-            });
+            var shown = RunAnsweringDialogs(sm.CoStartup());
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemBroken), shown);
             Assert.Contains(PrjDialog.Message(PrjDialog.Msg.AutoSaveSystemCreateOk), shown);
             Assert.True(new FileInfo(File0).Length > 32);
@@ -200,8 +200,7 @@ namespace Qualalin.Tests.SaveData
             Rig.Run(sm.CoSaveSystemData());
 
             penv.scripts.InitData(); penv.branchs.InitData(); penv.options.InitData();
-            int n = 0;
-            Rig.Run(sm.CoLoadSystemData(), () => { if (Rig.Dialogs().Count > 0 && ++n % 2 == 0) Input.HostPressKey(KeyCode.Return); });
+            RunAnsweringDialogs(sm.CoLoadSystemData());
             Assert.True(penv.scripts.Get(12));
             Assert.Equal(0.3f, penv.options.BgmVolume);
             Assert.True(penv.branchs.Get("S_CT01_0", 0, 1));
