@@ -23,6 +23,14 @@ namespace Qualalin.Tests.Adv2
             return w;
         }
 
+        /// <summary>Character ids for the trust commands: the ID rows and their status entries, in order.</summary>
+        static void Characters(ScenarioWorld w, params string[] ids)
+        {
+            w.Rows("ID", ids);
+            w.Game.appGameData.statusCid = Child<AppGameDataStatusCid>(w.Game.appGameData, "StatusCid");
+            Set(w.Game.appGameData.statusCid, "datas", ids.Select((_, i) => (PrjAssign.idCHR)i).ToList());
+        }
+
         static bool Flag(ScenarioWorld w, string gf) { return w.Game.gbal.gflag.Get(UsrDef.IntParse("GF", gf)); }
 
         [Fact]
@@ -45,12 +53,7 @@ namespace Qualalin.Tests.Adv2
                 "*L4", Cmd("FCS", "SF_A"), Cmd("GSS", "SF_A", "L5"), Cmd("FSG", "GF_M12"),
                 "*L5", Cmd("FCG", "GF_A"), Cmd("GON", "L6"), Cmd("FSG", "GF_M13"),
                 "*L6", Cmd("XABL", "ID_A", "5"), Cmd("GABL", "ID_A", "5", "L7"), Cmd("FSG", "GF_M14"),
-                "*L7", Cmd("XEOS")), w =>
-                {
-                    w.Rows("ID", "ID_A");
-                    w.Game.appGameData.statusCid = Child<AppGameDataStatusCid>(w.Game.appGameData, "StatusCid");
-                    Set(w.Game.appGameData.statusCid, "datas", new System.Collections.Generic.List<PrjAssign.idCHR> { (PrjAssign.idCHR)0 });
-                });
+                "*L7", Cmd("XEOS")), w => Characters(w, "ID_A"));
 
             Assert.Equal(new[] { "GF_M1", "GF_M4", "GF_M7", "GF_M9", "GF_M10", "GF_M12" }, Marks.Where(m => Flag(w, m)));
             Assert.False(Flag(w, "GF_A"));
@@ -159,12 +162,7 @@ namespace Qualalin.Tests.Adv2
                 Cmd("GODR", "TYPE_ALL", "ID_A", "_2ND", "1", "L1"), Cmd("FSG", "GF_M1"),
                 "*L1", Cmd("GODR", "TYPE_ALL", "ID_C", "_LOW", "1", "L2"), Cmd("FSG", "GF_M2"),
                 "*L2", Cmd("GODR", "TYPE_ALL", "ID_B", "_2ND", "1", "L3"), Cmd("FSG", "GF_M3"),
-                "*L3", Cmd("XEOS")), w =>
-                {
-                    w.Rows("ID", "ID_A", "ID_B", "ID_C");
-                    w.Game.appGameData.statusCid = Child<AppGameDataStatusCid>(w.Game.appGameData, "StatusCid");
-                    Set(w.Game.appGameData.statusCid, "datas", new System.Collections.Generic.List<PrjAssign.idCHR> { 0, (PrjAssign.idCHR)1, (PrjAssign.idCHR)2 });
-                });
+                "*L3", Cmd("XEOS")), w => Characters(w, "ID_A", "ID_B", "ID_C"));
 
             Assert.Equal(new[] { "GF_M3" }, Marks.Where(m => Flag(w, m)));
             Assert.True(w.Log.Length == 0, w.Log.ToString());
