@@ -208,6 +208,29 @@ namespace Qualalin.Tests.MenuScreens
             return m;
         }
 
+        static OmakeData.OmakeDataItem Outfit(string title, int ofs, int max, params string[] looks)
+        {
+            var it = It(title, looks); it.ofs = ofs; it.max = max; return it;
+        }
+
+        static OmakeData.OmakeDataPage Page(params OmakeData.OmakeDataItem[] items)
+        {
+            return new OmakeData.OmakeDataPage { items = new List<OmakeData.OmakeDataItem>(items) };
+        }
+
+        /// <summary>The character viewer with its outfit pages, voice pages and the cloth, looks and voice rows, opened.</summary>
+        static OmkChrMgr CharacterViewer(OmakeData.OmakeDataItem[][] outfits, params OmakeData.OmakeDataPage[] voices)
+        {
+            var tpl = Screen<OmkChrMgr>(Process.Mode.OmkChr, 0, outfits);
+            var vois = Node<OmakeData>("VoiceData", tpl);
+            vois.pages = new List<OmakeData.OmakeDataPage>(voices);
+            Set(tpl, "dataVois", vois);
+            Set(tpl, "menuItems", new List<OmkChrMenuItem> { MenuItem(tpl, OmkChrMgr.MenuItemType.Cloth), MenuItem(tpl, OmkChrMgr.MenuItemType.Looks), MenuItem(tpl, OmkChrMgr.MenuItemType.Voice) });
+            var mgr = Open<OmkChrMgr>(Process.Mode.OmkChr);
+            Assert.True(Until(() => !mgr.IsDuring()));
+            return mgr;
+        }
+
         [Fact]
         public void CharacterViewerOpensOwnedOutfitsAndPlaysOpenVoices()
         {
@@ -217,16 +240,9 @@ namespace Qualalin.Tests.MenuScreens
             QGame.penv.sysflag.Set(0);
             QGame.penv.spbodys.Set(1);
             QGame.penv.spbodys.Set(2);
-            OmakeData.OmakeDataItem Outfit(string t, int ofs, int max, params string[] looks) { var it = It(t, looks); it.ofs = ofs; it.max = max; return it; }
-            var tpl = Screen<OmkChrMgr>(Process.Mode.OmkChr, 0,
-                new[] { Outfit("Uniform", 0, 2, "SP_KON_A", "SP_KON_A2"), Outfit("Casual", 2, 1, "SP_KON_B"), Outfit("Swim", 3, 1, "SP_KON_C") });
-            var vois = Node<OmakeData>("VoiceData", tpl);
-            vois.pages = new List<OmakeData.OmakeDataPage> { new OmakeData.OmakeDataPage { items = new List<OmakeData.OmakeDataItem>
-                { It("V1", new[] { "KON_0001" }, "SF_V1"), It("V2", new[] { "KON_0002" }, "SF_V2") } } };
-            Set(tpl, "dataVois", vois);
-            Set(tpl, "menuItems", new List<OmkChrMenuItem> { MenuItem(tpl, OmkChrMgr.MenuItemType.Cloth), MenuItem(tpl, OmkChrMgr.MenuItemType.Looks), MenuItem(tpl, OmkChrMgr.MenuItemType.Voice) });
-            var mgr = Open<OmkChrMgr>(Process.Mode.OmkChr);
-            Assert.True(Until(() => !mgr.IsDuring()));
+            var mgr = CharacterViewer(
+                new[] { new[] { Outfit("Uniform", 0, 2, "SP_KON_A", "SP_KON_A2"), Outfit("Casual", 2, 1, "SP_KON_B"), Outfit("Swim", 3, 1, "SP_KON_C") } },
+                Page(It("V1", new[] { "KON_0001" }, "SF_V1"), It("V2", new[] { "KON_0002" }, "SF_V2")));
             var menus = Get<List<OmkChrMenuItem>>(mgr, "menuItems");
             string Shown(int m) => Get<Text>(menus[m], "nowText").text + "/" + Get<Text>(menus[m], "maxText").text;
 
@@ -338,17 +354,10 @@ namespace Qualalin.Tests.MenuScreens
             QGame.penv.spbodys.Set(0);
             QGame.penv.sysflag.Set(0);
             QGame.penv.sysflag.Set(2);
-            OmakeData.OmakeDataItem Outfit(string t, int ofs, params string[] looks) { var it = It(t, looks); it.ofs = ofs; it.max = 1; return it; }
-            OmakeData.OmakeDataPage Page(params OmakeData.OmakeDataItem[] items) { return new OmakeData.OmakeDataPage { items = new List<OmakeData.OmakeDataItem>(items) }; }
-            var tpl = Screen<OmkChrMgr>(Process.Mode.OmkChr, 0, new[] { Outfit("Uniform", 0, "SP_KON_A") }, new[] { Outfit("Casual", 0, "SP_KON_B") });
-            var vois = Node<OmakeData>("VoiceData", tpl);
-            vois.pages = new List<OmakeData.OmakeDataPage> {
+            var mgr = CharacterViewer(
+                new[] { new[] { Outfit("Uniform", 0, 1, "SP_KON_A") }, new[] { Outfit("Casual", 0, 1, "SP_KON_B") } },
                 Page(It("V1", new[] { "KON_0001" }, "SF_V1"), It("V2", new[] { "KON_0002" }, "SF_V2"), It("V3", new[] { "KON_0003" }, "SF_V3")),
-                Page(It("V4", new[] { "KON_0004" }, "SF_V2")) };
-            Set(tpl, "dataVois", vois);
-            Set(tpl, "menuItems", new List<OmkChrMenuItem> { MenuItem(tpl, OmkChrMgr.MenuItemType.Cloth), MenuItem(tpl, OmkChrMgr.MenuItemType.Looks), MenuItem(tpl, OmkChrMgr.MenuItemType.Voice) });
-            var mgr = Open<OmkChrMgr>(Process.Mode.OmkChr);
-            Assert.True(Until(() => !mgr.IsDuring()));
+                Page(It("V4", new[] { "KON_0004" }, "SF_V2")));
 
             // Two open voices: right on the voice row passes the closed one and OK plays the next open voice.
             Press(KeyCode.DownArrow);
