@@ -78,16 +78,23 @@ namespace Qualalin.Tests.MenuScreens
         static string Expl { get { return Get<Text>(Get<WordDetail>(ui, "wordDetail"), "detailText").text; } }
         static int TabOn { get { return Get<List<DictionaryTab>>(ui, "dictionaryTabs").FindIndex(t => Get<GameObject>(t, "onObj").activeSelf); } }
 
-        [Fact]
-        public void DictionaryScreenListsTabsAndWordsAndSceneWordsGetTheirOwnTab()
+        /// <summary>The dictionary screen opened from the title with the test's rows, changed by the given step first.</summary>
+        static void Open(System.Action changeRows = null)
         {
             World(m => Set(m, "dictionaryUi", ui = Ui(m)));
             Rows();
+            changeRows?.Invoke();
             Target(Process.Mode.Title);
             var mgr = Template<DictionaryMgr>(Process.Mode.Dictionary);
             Set(mgr, "nextMode", Process.Mode.Title);
             Proc.Transit(Process.Mode.Dictionary);
             Assert.True(Until(() => Get<bool>(ui, "started")), Log.ToString());
+        }
+
+        [Fact]
+        public void DictionaryScreenListsTabsAndWordsAndSceneWordsGetTheirOwnTab()
+        {
+            Open();
 
             // Ten tabs from tab 0; its two words, the first selected and explained.
             Assert.False(Get<List<DictionaryTab>>(ui, "dictionaryTabs")[10].gameObject.activeSelf);
@@ -125,14 +132,7 @@ namespace Qualalin.Tests.MenuScreens
         [Fact]
         public void AfterAnEmptyTabTheNextTabSelectsItsFirstWordAndTakesKeys()
         {
-            World(m => Set(m, "dictionaryUi", ui = Ui(m)));
-            Rows();
-            Get<List<AppGameDataDictTabData.Data>>(QGame.appGameData.dictTabData, "jpDatas")[1].dataIdxs.Clear();
-            Target(Process.Mode.Title);
-            var mgr = Template<DictionaryMgr>(Process.Mode.Dictionary);
-            Set(mgr, "nextMode", Process.Mode.Title);
-            Proc.Transit(Process.Mode.Dictionary);
-            Assert.True(Until(() => Get<bool>(ui, "started")), Log.ToString());
+            Open(() => Get<List<AppGameDataDictTabData.Data>>(QGame.appGameData.dictTabData, "jpDatas")[1].dataIdxs.Clear());
 
             Press(KeyCode.PageDown);
             Assert.Equal((1, null), (TabOn, Word(0)));
