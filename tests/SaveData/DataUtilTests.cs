@@ -75,13 +75,15 @@ namespace Qualalin.Tests.SaveData
 
             Assert.Equal("ab鈴花", StringUtil.CheckInputField("ab\U0001F600鈴花xyz", 4));
             Assert.Equal("", StringUtil.CheckInputField("abc", 0));
-            Assert.Equal("Ａ１￥漢", StringUtil.ConvertToFullWidth("A1\xA5漢"));
+            Assert.Equal("Ａ１\u3000é￥漢", StringUtil.ConvertToFullWidth("A1 é\xA5漢"));
             var pw = StringUtil.GeneratePassword(40);
             Assert.Matches("^[0-9a-zA-Z]{40}$", pw);
             Assert.Matches("^[0-9]{10}-[0-9]{2}-[0-9]-[0-9]{13}$", StringUtil.GenerateUnitUniqID());
 
             Assert.Equal((64, 0, 16, 8), (SysUtility.bound(57), SysUtility.bound(0), SysUtility.bound(16), SysUtility.bound(5, 4)));
             Assert.Equal("\"a\":\"b\",\"n\":3", SysUtility.ToJsonFormat("a", "b") + SysUtility.ToJsonFormat("n", 3, true));
+            var json = System.Text.Json.JsonDocument.Parse("{" + SysUtility.ToJsonFormat("v", "a\"b\\c\n") + SysUtility.ToJsonFormat("n", 3, true) + "}").RootElement;
+            Assert.Equal(("a\"b\\c\n", 3), (json.GetProperty("v").GetString(), json.GetProperty("n").GetInt32()));
             PlayerPrefUtil.SetInt("LanguageSelect", 2);
             Assert.Equal((2, -1), (PlayerPrefUtil.GetInt("LanguageSelect", -1), PlayerPrefUtil.GetInt("Other", -1)));
         }

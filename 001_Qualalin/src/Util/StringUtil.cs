@@ -102,8 +102,9 @@ namespace Qualalin.Util
         //半角文字列から全角文字列へ変換
         public static string ConvertToFullWidth(string halfWidthStr)
         {
-            // Starts as null, so empty input returns null. Characters below 256 are shifted by
-            // 65248: 'A' (0x41) becomes U+FF21. Characters from 256 up are kept as they are.
+            // Starts as null, so empty input returns null. Printable ASCII (0x21-0x7E) is shifted by
+            // 65248: 'A' (0x41) becomes U+FF21; a space becomes the ideographic space U+3000. Other
+            // characters are kept as they are.
             string fullWidthStr = null;
 
             for (int i = 0; i < halfWidthStr.Length; i++)
@@ -114,6 +115,14 @@ namespace Qualalin.Util
                     if (halfWidthStr[i] == '\xA5')  //変換するとエラー用
                     {
                         fullWidthStr += "￥";
+                    }
+                    else if (halfWidthStr[i] == ' ')
+                    {
+                        fullWidthStr += "\u3000";
+                    }
+                    else if (halfWidthStr[i] < '!' || '~' < halfWidthStr[i])
+                    {
+                        fullWidthStr += halfWidthStr[i].ToString();
                     }
                     else
                     {
