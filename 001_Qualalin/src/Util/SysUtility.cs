@@ -78,8 +78,9 @@ namespace Qualalin.Util
         public static string ToJsonFormat(string szKey, string szValue, bool bEnd = false)
         {
             // With bEnd false a comma is appended for the next pair: ("id","a") gives "id":"a",.
-            // Values are inserted as they are.
-            return "\"" + szKey + "\":\"" + szValue + "\"" + ((!bEnd) ? "," : "");
+            // Quotes, backslashes and control characters in the value are escaped as \uXXXX.
+            string szEscaped = System.Text.RegularExpressions.Regex.Replace(szValue ?? "", "[\"\\\\\\x00-\\x1f]", m => "\\u" + ((int)m.Value[0]).ToString("x4"));
+            return "\"" + szKey + "\":\"" + szEscaped + "\"" + ((!bEnd) ? "," : "");
         }
         public static string ToJsonFormat(string szKey, int iValue, bool bEnd = false)
         {
