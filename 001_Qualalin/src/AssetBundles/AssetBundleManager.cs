@@ -379,12 +379,14 @@ namespace Qualalin.AssetBundles
 					string[] asset = Instance.assetBundle.GetAllAssetNames();
 
 					// For a scene bundle, only the first scene path is loaded, additively. The
-					// bundle itself is not recorded in either list.
+					// bundle is tagged with the mode as below, so a per-mode unload releases it.
 					if (Instance.assetBundle.isStreamedSceneAssetBundle)
 					{
 						string[] allscenePath		= Instance.assetBundle.GetAllScenePaths();
 						string   szSceneName		= Path.GetFileNameWithoutExtension(allscenePath[0]);
 						SceneManager.LoadSceneAsync(szSceneName,UnityEngine.SceneManagement.LoadSceneMode.Additive);
+						Instance.assetBundleLists.Add(new AssetBundleInfo((eMode == Game.Process.Mode.Max) ? Game.Process.Instance.NowMode : eMode, bundletype, Instance.assetBundle));
+						Instance.assetBundle	= null;
 					}
 					else
 					{
